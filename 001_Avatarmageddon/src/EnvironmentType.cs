@@ -1,0 +1,14 @@
+using Microsoft.Xna.Framework;
+
+namespace Avatarmageddon
+{
+   /// <summary>
+   /// Level environment setting.
+   /// </summary>
+   public enum EnvironmentType 
+   { 
+      Island,
+      Desert,
+      Snow
+   }
+}

@@ -1,0 +1,11 @@
+namespace ObdaRix.Graphics
+{
+    /// <summary>
+    /// Whether a prompt shows steadily or blinks.
+    /// </summary>
+    public enum PromptType
+    {
+        Regular,
+        Blinking
+    }
+}

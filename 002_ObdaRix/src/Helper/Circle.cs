@@ -1,0 +1,42 @@
+using Microsoft.Xna.Framework;
+
+namespace ObdaRix.Helper
+{
+    /// <summary>
+    /// Circle primitive for collision detection and spatial queries.
+    /// Supports circle-rectangle and circle-circle intersection tests.
+    /// </summary>
+    public struct Circle
+    {
+        public Vector2 center;
+        public float radius;
+
+        public Circle(Vector2 _center, float _radius)
+        {
+            center = _center;
+            radius = _radius;
+        }
+        public bool Intersects(Rectangle rectangle)
+        {
+            // A point to check against the circle.
+            Vector2 p = new Vector2(Microsoft.Xna.Framework.MathHelper.Clamp(center.X, rectangle.Left, rectangle.Right),
+                Microsoft.Xna.Framework.MathHelper.Clamp(center.Y, rectangle.Top, rectangle.Bottom));
+            Vector2 v = center - p;
+            float d = v.LengthSquared();
+            // Squared lengths are compared so no square root is needed; touching edges count as
+            // intersecting.
+            return d <= radius * radius;
+        }
+        public bool Intersects(Circle circle)
+        {
+            Vector2 v = center - circle.center;
+            float d = v.LengthSquared();
+
+            var sumRadius = radius + circle.radius;
+            // For example, radii 3 and 4 with centers 7 apart give 49 <= 49, which counts as an
+            // intersection.
+            return d <= sumRadius * sumRadius;
+        }
+
+    }
+}

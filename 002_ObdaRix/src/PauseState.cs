@@ -1,0 +1,12 @@
+namespace ObdaRix
+{
+    /// <summary>
+    /// Where the game currently is when paused or running.
+    /// </summary>
+    public enum PauseState
+    {
+        InGame,
+        InMenus,
+        InGuide
+    }
+}
