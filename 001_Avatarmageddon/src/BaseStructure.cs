@@ -8,11 +8,8 @@ using Microsoft.Xna.Framework.Graphics;
 using ObdaRix.Render;
 using ObdaRix.World;
 using ObdaRix.View;
-using ObdaRix.GameCore;
+using ObdaRix;
 using ObdaRix.Helper;
-using ObdaRixData.Scene;
-
-using Avatarmageddon.Data;
 #endregion
 
 namespace Avatarmageddon
@@ -138,7 +135,7 @@ namespace Avatarmageddon
             {
                 // The emitter goes back to the pool, so the field is cleared to keep the next
                 // Initialize from reusing a handle another object may now own.
-                SoundManager.ReturnAudioEmitterToPool(audioEmitter);
+                GameCore.SoundManager.ReturnAudioEmitterToPool(audioEmitter);
                 audioEmitter = null;
             }
 
@@ -174,10 +171,10 @@ namespace Avatarmageddon
 
             // The unique cue keys are shared by name, so these cues keep playing after reuse
             // unless they are stopped here.
-            SoundManager.StopUniqueCue("basewarning");
-            SoundManager.StopUniqueCue("baserepair");
-            SoundManager.StopUniqueCue("basedamage");
-            SoundManager.StopUniqueCue("basedestroy");
+            GameCore.SoundManager.StopUniqueCue("basewarning");
+            GameCore.SoundManager.StopUniqueCue("baserepair");
+            GameCore.SoundManager.StopUniqueCue("basedamage");
+            GameCore.SoundManager.StopUniqueCue("basedestroy");
         }
 
         /// <summary>
@@ -191,11 +188,11 @@ namespace Avatarmageddon
 
             IsCollidable = true;
             // UpdateBounds casts Collider to ColliderSphere, so the collider must stay that type.
-            Collider = PoolManager.Get<ColliderSphere>();
+            Collider = GameCore.PoolManager.Get<ColliderSphere>();
 
             // Taken from the pool and later returned in OnReset, or dropped in PlayDestroyEffect
             // so the destroy cue can clean it up.
-            audioEmitter = SoundManager.GetAudioEmitterFromPool();
+            audioEmitter = GameCore.SoundManager.GetAudioEmitterFromPool();
 
             InitializeRenderNode();
             InitializeSparkles();
@@ -204,9 +201,9 @@ namespace Avatarmageddon
         private void InitializeRenderNode()
         {
             // base floaty piece
-            SetRenderNode(PoolManager.Get<RenderNode>());
+            SetRenderNode(GameCore.PoolManager.Get<RenderNode>());
 
-            ShapeBox floatingNode = PoolManager.Get<ShapeBox>();
+            ShapeBox floatingNode = GameCore.PoolManager.Get<ShapeBox>();
             floatingNode.SetEffect("effects/TexRippleEnv", "TexRippleEnv");
             // The handler adds the per-frame World, View, Projection and Time values. The values
             // below are set once and stay fixed.
@@ -235,7 +232,7 @@ namespace Avatarmageddon
             RenderNode.AddChild(floatingNode);
 
             // shield sphere
-            shieldSphere = PoolManager.Get<ShapeSphere>();
+            shieldSphere = GameCore.PoolManager.Get<ShapeSphere>();
             shieldSphere.SetEffect("effects/TexMoveEnv", "TexMoveEnv");
             shieldSphere.SetEffectParams += SetEffectParamsSphere;
             shieldSphere.Initialize("images/objects/flakeyrock", 2.4f, 16);
@@ -281,11 +278,11 @@ namespace Avatarmageddon
 
         private void InitializeSparkles()
         {
-            sparkleEmitter = PoolManager.Get<ParticleEmitter>();
+            sparkleEmitter = GameCore.PoolManager.Get<ParticleEmitter>();
             sparkleEmitter.Initialize(BASE_SPARKLE_EFFECT, true, this);
             // Start time is passed as 1, so the sparkle effect does not begin from empty.
             sparkleEmitter.SetStartTime(1f);
-            WorldManager.AddWorldObject(sparkleEmitter);
+            GameCore.WorldManager.AddWorldObject(sparkleEmitter);
         }
 
         #endregion
@@ -336,9 +333,9 @@ namespace Avatarmageddon
                 PlayDestroyEffect();
 
                 // stop repair/damage sounds if getting destroyed
-                SoundManager.StopUniqueCue("basewarning");
-                SoundManager.StopUniqueCue("baserepair");
-                SoundManager.StopUniqueCue("basedamage");
+                GameCore.SoundManager.StopUniqueCue("basewarning");
+                GameCore.SoundManager.StopUniqueCue("baserepair");
+                GameCore.SoundManager.StopUniqueCue("basedamage");
             }
 
             // Exact float equality holds because Repair sets health by adding exactly the
@@ -373,31 +370,31 @@ namespace Avatarmageddon
         {
             // audioEmitter is null after destruction. This runs again if health later drops back
             // below the threshold.
-            SoundManager.PlayUniqueCue3D("basewarning", BASE_LOWHEALTH_WARNING_CUE, false, audioEmitter);
+            GameCore.SoundManager.PlayUniqueCue3D("basewarning", BASE_LOWHEALTH_WARNING_CUE, false, audioEmitter);
 
             // The emitter is reused if low health was entered before, and initialized again each
             // time.
             if (lowHealthEmitter == null)
             {
-                lowHealthEmitter = PoolManager.Get<ParticleEmitter>();
+                lowHealthEmitter = GameCore.PoolManager.Get<ParticleEmitter>();
             }
 
             lowHealthEmitter.Initialize(BASE_LOWHEALTH_EFFECT, true, this);
 
-            WorldManager.AddWorldObject(lowHealthEmitter);
+            GameCore.WorldManager.AddWorldObject(lowHealthEmitter);
         }
 
         void StopLowHealthEffect()
         {
-            SoundManager.StopUniqueCue("basewarning");
+            GameCore.SoundManager.StopUniqueCue("basewarning");
             // Reached only after StartLowHealthEffect has run, because lowHealth is true only
             // then, so the emitter is set.
-            lowHealthEmitter.Stop(ParticleEffect.StoppingBehavior.StopCreatingParticles);
+            lowHealthEmitter.Stop(ParticleEffect.StoppingBehavior.Stop);
         }
 
         void PlayDestroyEffect()
         {
-            SoundManager.PlayUniqueCue3D("basedestroy", BASE_DESTROY_CUE, true, audioEmitter, true);
+            GameCore.SoundManager.PlayUniqueCue3D("basedestroy", BASE_DESTROY_CUE, true, audioEmitter, true);
             // Passing true hands ownership of the emitter to the cue, so the field is cleared and
             // OnReset does not also return it to the pool.
             audioEmitter = null;    // will let the sounds clean itself up
@@ -406,15 +403,15 @@ namespace Avatarmageddon
             RenderNode.ReadyToDestroy = true;
 
             // destroy low health plume
-            lowHealthEmitter.Stop(ParticleEffect.StoppingBehavior.StopCreatingParticles);
+            lowHealthEmitter.Stop(ParticleEffect.StoppingBehavior.Stop);
 
             // create and init base explosion
-            ParticleEmitter emitter = PoolManager.Get<ParticleEmitter>();
+            ParticleEmitter emitter = GameCore.PoolManager.Get<ParticleEmitter>();
             // The explosion emitter has no owner, so it stays at this fixed point, one unit above
             // the base, and outlives the base.
             emitter.WorldTranslation = WorldTranslation + new Vector3(0f, 1f, 0f);
             emitter.Initialize(BASE_DESTROY_EFFECT, true, null);
-            WorldManager.AddWorldObject(emitter);
+            GameCore.WorldManager.AddWorldObject(emitter);
         }
         #endregion
 
@@ -431,7 +428,7 @@ namespace Avatarmageddon
             if (currentHealth > 0 && !beingRepaired && invulnerabilityTimeRemaining <= 0f)
             {
                 beingDamaged = true;
-                SoundManager.PlayUniqueCue3D("basedamage", BASE_DAMAGE_LOOP_CUE, false, audioEmitter);
+                GameCore.SoundManager.PlayUniqueCue3D("basedamage", BASE_DAMAGE_LOOP_CUE, false, audioEmitter);
 
                 value = Math.Min(amount, currentHealth);
                 currentHealth -= value;
@@ -451,7 +448,7 @@ namespace Avatarmageddon
                 if (!beingRepaired)
                 {
                     beingRepaired = true;
-                    SoundManager.PlayUniqueCue3D("baserepair", BASE_REPAIR_LOOP_CUE, false, audioEmitter);
+                    GameCore.SoundManager.PlayUniqueCue3D("baserepair", BASE_REPAIR_LOOP_CUE, false, audioEmitter);
                 }
 
                 value = Math.Min(amount, maxHealth - currentHealth);
@@ -472,7 +469,7 @@ namespace Avatarmageddon
             if (beingRepaired)
             {
                 beingRepaired = false;
-                SoundManager.StopUniqueCue("baserepair");
+                GameCore.SoundManager.StopUniqueCue("baserepair");
             }
         }
 
@@ -481,7 +478,7 @@ namespace Avatarmageddon
             if (beingDamaged)
             {
                 beingDamaged = false;
-                SoundManager.StopUniqueCue("basedamage");
+                GameCore.SoundManager.StopUniqueCue("basedamage");
             }
         }
 

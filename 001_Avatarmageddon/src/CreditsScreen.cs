@@ -98,7 +98,7 @@ namespace Avatarmageddon
 
             StartMusic();
 
-            GameCore.ActionPromptManager.AddPrompt(PromptPosition.Bottom, new ActionPromptBlinking(this, "", Buttons.B, "Return to Main Menu", 1f, Color.LightGray));
+            GameCore.ActionPromptManager.AddPrompt(PromptPosition.Lower2, new ActionPromptBlinking(this, "", Buttons.B, "Return to Main Menu", 1f, Color.LightGray));
 
             base.LoadContent();
         }

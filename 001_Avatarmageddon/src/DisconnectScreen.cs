@@ -22,7 +22,7 @@ namespace Avatarmageddon
         private Texture2D backgroundTexture;
         #endregion
 
-        public DisconnectScreen() : base(ScreenType.Other, ScreenAlphaType.Opaque) 
+        public DisconnectScreen() : base(ScreenType.Disconnect, ScreenAlphaType.Opaque) 
         {
             // Subscribed in the constructor and never removed, so the input manager keeps a
             // reference to this screen after it exits.

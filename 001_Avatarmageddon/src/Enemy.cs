@@ -147,7 +147,7 @@ namespace Avatarmageddon
       /// </summary>
       public static Enemy Spawn(Vector3 startPos, float speed, EnemyType enemyType, EnemySpawnType spawnType)
       {
-         Enemy ret = PoolManager.Get<Enemy>();
+         Enemy ret = GameCore.PoolManager.Get<Enemy>();
 
          Vector3 baseDiffuse = Vector3.Zero;
          float size = GetSize(enemyType);
@@ -265,7 +265,7 @@ namespace Avatarmageddon
          WorldRotation = Quaternion.CreateFromRotationMatrix(Matrix.CreateWorld(Vector3.Zero, directionToDest, Vector3.Up));
          
          IsCollidable = true;
-         Collider = PoolManager.Get<ColliderSphere>();
+         Collider = GameCore.PoolManager.Get<ColliderSphere>();
          audioEmitter = GameCore.SoundManager.GetAudioEmitterFromPool();
 
          maxHealth = _health;
@@ -283,7 +283,7 @@ namespace Avatarmageddon
          // Weapon types past MAX_WEAPONS are ignored.
          for(int i = 0; i < MAX_WEAPONS && i < weaponTypes.Length; i++)
          {
-            weapons[i] = PoolManager.Get<Weapon>();
+            weapons[i] = GameCore.PoolManager.Get<Weapon>();
             weapons[i].Initialize(this, Vector3.Zero, weaponTypes[i]);
             weapons[i].SetRandomTimeBeforeCanFire();
             weapons[i].GetAimDirection = GetAimDirection;
@@ -310,7 +310,7 @@ namespace Avatarmageddon
          // An empty effect ID means the environment has no spawn effect, so no emitter is created.
          if(effectID != "")
          {
-            spawnEmitter = PoolManager.Get<ParticleEmitter>();
+            spawnEmitter = GameCore.PoolManager.Get<ParticleEmitter>();
             spawnEmitter.Initialize(effectID, true, this, velocity);
             GameCore.WorldManager.AddWorldObject(spawnEmitter);
          }
@@ -323,17 +323,17 @@ namespace Avatarmageddon
          {
             // The emitter finishes its particles before it is removed; the reference is dropped so
             // the emitter is not stopped twice.
-            spawnEmitter.Stop(ParticleEffect.StoppingBehavior.FinishProcessingBeforeRemovingParent);
+            spawnEmitter.Stop(ParticleEffect.StoppingBehavior.StopAndDestroy);
             spawnEmitter = null;
          }
       }
 
       private void InitializeRenderNodes()
       {
-         SetRenderNode(PoolManager.Get<RenderNode>());
+         SetRenderNode(GameCore.PoolManager.Get<RenderNode>());
 
          //Initialize Center Cube
-         centerCube = PoolManager.Get<ShapeBox>();
+         centerCube = GameCore.PoolManager.Get<ShapeBox>();
          
          centerCube.SetEffect("effects/EnvironmentMap", "EnvironmentMap");
          centerCube.SetEffectParams += SetEffectParams;
@@ -360,12 +360,12 @@ namespace Avatarmageddon
          RenderNode.AddChild(centerCube);
 
          //Initialize Shadow
-         shadow = PoolManager.Get<ShapeRectangle>();
+         shadow = GameCore.PoolManager.Get<ShapeRectangle>();
          // Rotated -90 degrees about X so the rectangle lies flat on the ground, at 1.5 times the
          // enemy's footprint.
          shadow.LocalTransform = Matrix.CreateRotationX(MathHelper.PiOver2 * -1);
          shadow.UseAlphaBlending = true;
-         shadow.AlphaType = AlphaType.Transparent;
+         shadow.AlphaType = AlphaType.Blend;
          shadow.Initialize("images/objects/shadowSquare", size.X * 1.5f, size.Z * 1.5f);
 
          RenderNode.AddChild(shadow);
@@ -521,7 +521,7 @@ namespace Avatarmageddon
       {
          if(powerupDropType != PowerupType.None && !MyGameCore.GameManager.GameplayScreen.BossDefeated)
          {
-            Powerup powerup = PoolManager.Get<Powerup>();
+            Powerup powerup = GameCore.PoolManager.Get<Powerup>();
             // Target height is HIT_REACTION_TIME (0.1), directly below the enemy.
             powerup.Initialize(WorldTranslation, new Vector3(WorldTranslation.X, HIT_REACTION_TIME, WorldTranslation.Z), powerupDropType);
             GameCore.WorldManager.AddWorldObject(powerup);

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
 using ObdaRix;
-using ObdaRix.Data;
 using ObdaRix.Screen;
 using ObdaRix.Sound;
 #endregion

@@ -9,15 +9,6 @@ using Microsoft.Xna.Framework.GamerServices;
 
 namespace Avatarmageddon
 {
-    /// <summary>
-    /// Play modes
-    /// </summary>
-    public enum PlayMode
-    {
-        OnePlayer,      // 1 champion
-        TwoPlayer       // 2 champions
-    }
-
     public class GameStats
     {
         #region Member classes

@@ -62,7 +62,7 @@ namespace Avatarmageddon
         public LocalPlayer Player1 { get { return localPlayer; } }
 
         public GameplayScreen()
-            : base(ScreenType.NoFading, ScreenAlphaType.Nothing)
+            : base(ScreenType.Gameplay, ScreenAlphaType.Opaque)
         {
 
         }
@@ -93,7 +93,7 @@ namespace Avatarmageddon
         /// </summary>
         public void OnPauseStateChange(object sender, EventArgs e)
         {
-            if (GameCore.PauseState == PauseState.Running)
+            if (GameCore.PauseState == PauseState.InGame)
             {
                 GameCore.WorldManager.IsCurrentWorldActive = true;
             }
@@ -180,7 +180,7 @@ namespace Avatarmageddon
 			base.Update(gameTime, bestAvailableState);
 
 			// don't update world if game is paused
-			if( bestAvailableState != ScreenState.Active || GameCore.PauseState != PauseState.Running )
+			if( bestAvailableState != ScreenState.VisibleAndActive || GameCore.PauseState != PauseState.InGame )
 				return;
 
             hud.Update();
@@ -197,7 +197,7 @@ namespace Avatarmageddon
         			UpdateEnemySpawning(gameTime);
                     UpdateGameResult(gameTime);
         
-    				if (MyGameCore.GameManager.GameResult != GameResult.Undefined )
+    				if (MyGameCore.GameManager.GameResult != GameResult.InProgress )
                     {
         				FinishLevel();
                     }
@@ -210,7 +210,7 @@ namespace Avatarmageddon
 
         private void UpdateGameResult(GameTime gameTime)
         {
-            if (MyGameCore.GameManager.GameResult == GameResult.Undefined)
+            if (MyGameCore.GameManager.GameResult == GameResult.InProgress)
             {
 				// Check win/lose conditions
 				if (IsLevelEndCondition())

@@ -68,9 +68,9 @@ namespace Avatarmageddon
 
         public void LoadObjects()
         {
-            // Only GAME mode gets the standard HUD objects. Any other mode leaves the HUD empty
+            // Only one-player mode gets the standard HUD objects. Any other mode leaves the HUD empty
             // until something else is added.
-            if (MyGameCore.GameManager.PlayMode == PlayMode.GAME)
+            if (MyGameCore.GameManager.PlayMode == PlayMode.OnePlayer)
             {
                 AddHUDObject(new HUDCrosshair(this, 0.8f, "crosshair"));
                 AddHUDObject(new HUDBaseHealth(this, 0.8f, "basehealth"));

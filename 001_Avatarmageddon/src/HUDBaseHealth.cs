@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
 using ObdaRix;
-using ObdaRix.Entities;
 using ObdaRix.Helper;
 using ObdaRix.View;
 

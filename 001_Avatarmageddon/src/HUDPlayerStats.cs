@@ -77,10 +77,10 @@ namespace Avatarmageddon
         {
             baseStats = content.Load<Texture2D>("images/hud/playerStats");
             statBar = content.Load<Texture2D>("images/hud/playerStatsBar");
-            ammoIcon[(int)FireMode.Single] = content.Load<Texture2D>("images/hud/ammoPistol");
-            ammoIcon[(int)FireMode.Machinegun] = content.Load<Texture2D>("images/hud/ammoMachineGun");
+            ammoIcon[(int)FireMode.Pistol] = content.Load<Texture2D>("images/hud/ammoPistol");
+            ammoIcon[(int)FireMode.MachineGun] = content.Load<Texture2D>("images/hud/ammoMachineGun");
             ammoIcon[(int)FireMode.Shotgun] = content.Load<Texture2D>("images/hud/ammoShotgun");
-            ammoIcon[(int)FireMode.Laser] = content.Load<Texture2D>("images/hud/ammoSingle");
+            ammoIcon[(int)FireMode.Single] = content.Load<Texture2D>("images/hud/ammoSingle");
             ammoIcon[(int)FireMode.Rapid] = content.Load<Texture2D>("images/hud/ammoRapid");
             ammoIcon[(int)FireMode.Cluster] = content.Load<Texture2D>("images/hud/ammoCluster");
 

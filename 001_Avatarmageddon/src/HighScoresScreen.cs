@@ -85,7 +85,7 @@ namespace Avatarmageddon
             StartMusic();
 
             // add action prompt
-            ObdaRix.GameCore.ActionPromptManager.AddPrompt(PromptPosition.BottomRight, 
+            ObdaRix.GameCore.ActionPromptManager.AddPrompt(PromptPosition.Lower2, 
                 new ActionPromptBlinking(this, "", Buttons.B, "Return to Main Menu", 1.0f, Color.LightGray));
 
             base.LoadContent();

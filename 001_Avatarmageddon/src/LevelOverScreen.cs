@@ -60,7 +60,7 @@ namespace Avatarmageddon
         /// Constructor.
         /// </summary>
         public LevelOverScreen()
-            : base(ScreenAlphaType.Rendered)
+            : base(ScreenAlphaType.Transparent)
         {
             // Read once at construction, so the result must be set on the game manager before this
             // screen is created.

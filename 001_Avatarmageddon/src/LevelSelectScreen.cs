@@ -84,7 +84,7 @@ namespace Avatarmageddon
 
             #endregion
 
-            GameCore.ActionPromptManager.AddPrompt(PromptPosition.BottomRight,
+            GameCore.ActionPromptManager.AddPrompt(PromptPosition.Lower2,
                 new ActionPrompt(this, "", Buttons.LeftStick, 
                 "Select Location     ", Buttons.A, "Play"));
 

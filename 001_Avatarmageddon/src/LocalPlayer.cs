@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
-using ObdaRix.GameCore;
+using ObdaRix;
 using ObdaRix.Input;
 using ObdaRix.Render;
 using ObdaRix.Screen;
@@ -211,7 +211,7 @@ namespace Avatarmageddon{
             shadow = GameCore.PoolManager.Get<ShapeRectangle>();
             shadow.LocalTransform = Matrix.CreateRotationX(-MathHelper.PiOver2);
             shadow.UseAlphaBlending = true;
-            shadow.AlphaType = AlphaType.Subtractive;
+            shadow.AlphaType = AlphaType.Blend;
             // The shadow is 1.3 times the footprint.
             shadow.Initialize("images/objects/shadowRound", dimensions.X * 1.3f, dimensions.Z * 1.3f);
             RenderNode.AddChild(shadow);
@@ -253,7 +253,7 @@ namespace Avatarmageddon{
         private void InitCamera() {
             // The camera sits behind and above the shoulder at CAMERA_OFFSET and follows this
             // object.
-            camera = new TPCamera(Camera.ViewportLocation.One, this, Vector3.Up, CAMERA_OFFSET);
+            camera = new TPCamera(Camera.ViewportLocation.FullScreen, this, Vector3.Up, CAMERA_OFFSET);
             camera.FarPlane = 256.0f;
             GameCore.ViewManager.Camera1 = camera;
 
@@ -348,7 +348,7 @@ namespace Avatarmageddon{
         }
 
         private void PlayDeathEffect() {
-            avatar.PlayAnimation(AvatarAnimationName.DieForward);
+            avatar.PlayAnimation(AvatarAnimationName.Faint);
             GameCore.SoundManager.PlayCue3D(avatar.BodyType == AvatarBodyType.Male ? DEATH_MALE_CUE : DEATH_FEMALE_CUE, audioEmitter, true);
             // The emitter goes to the death cue, and the field is cleared so OnReset does not
             // return it to the pool. After this, UpdateAudioEmitter does nothing.
@@ -480,12 +480,12 @@ namespace Avatarmageddon{
                 avatar.PlayRandomIdle(true);
             }
             else if (angle > 0.707f) {
-                avatar.PlayAnimation(AvatarAnimationName.RunForward);
+                avatar.PlayAnimation(AvatarAnimationName.Run);
             }
             else if (angle > -0.707f) {
                 // The sign of the cross product's Y picks the side of the facing the movement
                 // points to.
-                avatar.PlayAnimation(Vector3.Cross(WorldTransform.Forward, velocityNormalized).Y > 0f ? AvatarAnimationName.RunStrafeRight : AvatarAnimationName.RunStrafeLeft);
+                avatar.PlayAnimation(Vector3.Cross(WorldTransform.Forward, velocityNormalized).Y > 0f ? AvatarAnimationName.StrafeRight : AvatarAnimationName.StrafeLeft);
             }
             else {
                 avatar.PlayAnimation(AvatarAnimationName.RunBackward);
@@ -493,17 +493,17 @@ namespace Avatarmageddon{
 
             // Blended animations
             if (weapon.IsFiring) {
-                avatar.PlayOverrideAnimation(AvatarAnimationName.ThrowToss);
+                avatar.PlayOverrideAnimation(AvatarAnimationName.Aim);
             }
             else {
-                avatar.BlendOutAnimation(AvatarAnimationName.ThrowToss);
+                avatar.BlendOutAnimation(AvatarAnimationName.Aim);
             }
 
             if (PlayerBase.BeingRepaired) {
-                avatar.PlayOverrideAnimation(AvatarAnimationName.SpecialKick);
+                avatar.PlayOverrideAnimation(AvatarAnimationName.Repair);
             }
             else {
-                avatar.BlendOutAnimation(AvatarAnimationName.SpecialKick);
+                avatar.BlendOutAnimation(AvatarAnimationName.Repair);
             }
 
             // Keep the shield attached to the avatar
@@ -576,7 +576,7 @@ namespace Avatarmageddon{
 
         public void ReceiveWeapon(FireMode weaponType)
         {
-            weapon.FireMode = weaponType;
+            weapon.PickupWeapon(weaponType);
         }
 
         public void ReceiveDamageBoost()
@@ -608,7 +608,7 @@ namespace Avatarmageddon{
 
         private void StopBoostEffect()
         {
-            boostEmitter.Stop(ParticleEffect.StoppingBehavior.RemoveImmediately);
+            boostEmitter.Stop(ParticleEffect.StoppingBehavior.StopImmediateAndDestroy);
             boostEmitter = null;
         }
     }

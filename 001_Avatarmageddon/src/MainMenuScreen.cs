@@ -9,7 +9,6 @@ using ObdaRix.Screen;
 using ObdaRix.Input;
 using ObdaRix.Helper;
 using ObdaRix.Graphics;
-using MyGameCore;
 
 namespace Avatarmageddon
 {
@@ -48,9 +47,9 @@ namespace Avatarmageddon
 
             // These are static, so the colors and scale apply to every MenuEntry created after
             // this point, not only to this menu.
-            MenuEntry.defaultColor = GameManager.ColorBlue;
-            MenuEntry.selectedLightColor = GameManager.ColorRed.Multiply(1.2f);
-            MenuEntry.selectedDarkColor = GameManager.ColorRed.Multiply(0.8f);
+            MenuEntry.defaultColor = MyGameCore.GameManager.ColorBlue;
+            MenuEntry.selectedLightColor = MyGameCore.GameManager.ColorRed.Multiply(1.2f);
+            MenuEntry.selectedDarkColor = MyGameCore.GameManager.ColorRed.Multiply(0.8f);
             // Equal min and max scale stop the selected entry from pulsing.
             MenuEntry.maxScale = MenuEntry.minScale; // don't blink         
         }
@@ -102,7 +101,7 @@ namespace Avatarmageddon
 
             // add action prompt
             ObdaRix.GameCore.ActionPromptManager.AddPrompt(
-                PromptPosition.BottomRight, 
+                PromptPosition.Lower2, 
                 new ActionPrompt(this, "", Buttons.LeftStick, "Move     ", Buttons.A, "Select"));
 
             // Music starts on load; OnActivate starts it again when the player returns from a sub
@@ -129,7 +128,7 @@ namespace Avatarmageddon
             ExitScreen();
 
             ObdaRix.GameCore.InputManager.SetPlayer(PlayerIndex.One, Buttons.A);
-            GameManager.PlayMode = PlayMode.OnePlayer;
+            MyGameCore.GameManager.PlayMode = PlayMode.OnePlayer;
 
             ObdaRix.GameCore.ScreenManager.AddScreen(new LevelSelectScreen());
 

@@ -134,7 +134,7 @@ namespace Avatarmageddon
             texHeading = content.Load<Texture2D>("images/menus/optionsmenu/options");
 
             // add the button prompts
-            GameCore.ActionPromptManager.AddPrompt(PromptPosition.Bottom, new ActionPrompt(this, "", Buttons.LeftStick, "Move     ", Buttons.A, "Select"));
+            GameCore.ActionPromptManager.AddPrompt(PromptPosition.Lower2, new ActionPrompt(this, "", Buttons.LeftStick, "Move     ", Buttons.A, "Select"));
 
             // let the base load content
             base.LoadContent();

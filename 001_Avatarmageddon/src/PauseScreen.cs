@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System;
 using ObdaRix;
-using ObdaRix.Entities;
 using ObdaRix.Graphics;
 using ObdaRix.Helper;
 using ObdaRix.Input;
@@ -49,7 +48,7 @@ namespace Avatarmageddon
         /// Constructor.
         /// </summary>
         public PauseScreen()
-            : base( ScreenAlphaType.BLACK_BACKGROUND )
+            : base( ScreenAlphaType.Opaque )
         {
             // Fractions of the viewport used by the base menu layout; the menu sits slightly below
             // centre and left of centre.
@@ -92,7 +91,7 @@ namespace Avatarmageddon
             texHeading = content.Load<Texture2D>( "images/menus/pausemenu/paused" );
 
             //prompts
-            GameCore.ActionPromptManager.AddPrompt( PromptPosition.TOP, new ActionPrompt( this, "", Buttons.LeftStick, "Move     ", Buttons.A, "Select" ) );
+            GameCore.ActionPromptManager.AddPrompt( PromptPosition.Upper, new ActionPrompt( this, "", Buttons.LeftStick, "Move     ", Buttons.A, "Select" ) );
 
             base.LoadContent();
         }

@@ -150,7 +150,7 @@ namespace Avatarmageddon
 			// upward.
 			shadow.LocalTransform = Matrix.CreateRotationX(MathHelper.PiOver2 * -1f);
             shadow.UseAlphaBlending = true;
-            shadow.AlphaType = AlphaType.Subtractive;
+            shadow.AlphaType = AlphaType.Blend;
 			shadow.Initialize("images/objects/shadowRound", size * 2.6f, size * 2.6f);
 			RenderNode.AddChild(shadow);
 		}
@@ -180,7 +180,7 @@ namespace Avatarmageddon
 			sparkleEmitter.Initialize("particles/sparkles", true, this);
 			// The sparkles stop at once when the powerup is destroyed instead of playing out by
 			// themselves.
-			sparkleEmitter.ActionWhenAttachedToIsDestroyed = ParticleEffect.StoppingBehavior.StopImmediately;
+			sparkleEmitter.ActionWhenAttachedToIsDestroyed = ParticleEffect.StoppingBehavior.StopImmediate;
 
 			GameCore.WorldManager.AddWorldObject(sparkleEmitter);
 		}

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using ObdaRix;
 using ObdaRix.Graphics;
 using ObdaRix.Input;
-using ObdaRix.Particles;
 using ObdaRix.Render;
 using ObdaRix.Screen;
 using System.Collections.Generic;
@@ -45,7 +44,7 @@ namespace Avatarmageddon
             tutorials.Add(tex);
          }
 
-         GameCore.ActionPromptManager.AddPrompt(PromptPosition.BottomRight, new ActionPromptBlinking(this, "", Buttons.A, "Continue     ", Buttons.B, "Back", 1, Color.LightGray));
+         GameCore.ActionPromptManager.AddPrompt(PromptPosition.Lower2, new ActionPromptBlinking(this, "", Buttons.A, "Continue     ", Buttons.B, "Back", 1, Color.LightGray));
 
          GameCore.SoundManager.PlayMusic("Music_Credits", false);
 

@@ -11,6 +11,7 @@ using ObdaRix.View;
 using ObdaRix.Helper;
 using Avatarmageddon_Data;
 using ObdaRix_Data;
+using Range = ObdaRix_Data.Range;
 using ObdaRix.Screen;
 #endregion
 
@@ -390,7 +391,7 @@ namespace Avatarmageddon
             float distance = 0;
             WorldObject worldObject = null;
             Ray ray = new Ray(camera.Position, camera.Forward);
-            ObdaRix.GameCore.WorldManager.RayWorldIntersection(ref ray, ref worldObject, ref distance);
+            ObdaRix.GameCore.WorldManager.RayWorldIntersection(ref ray, out worldObject, out distance);
 
             // if we didn't hit anything use the target location on fog plane
             if (worldObject != null)

@@ -2,7 +2,8 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
-using ObdaRix.GameCore;
+using ObdaRix;
+using ObdaRix.Input;
 using ObdaRix.Graphics;
 using ObdaRix.Screen;
 using ObdaRix.Helper;
@@ -23,12 +24,12 @@ namespace Avatarmageddon {
         public event EventHandler<EventArgs> OnYes;
         public event EventHandler<EventArgs> OnNo;
 
-        public YesNoScreen(string _message) : base(ScreenAlphaType.Background){
+        public YesNoScreen(string _message) : base(ScreenAlphaType.Transparent){
             message = _message;
         }
 
         public override void LoadContent() {
-            GameCore.ActionPromptManager.AddPrompt(PromptPosition.UpperCenter, new ActionPrompt(this, message));
+            GameCore.ActionPromptManager.AddPrompt(PromptPosition.Upper, new ActionPrompt(this, message));
             backgroundTexture = GameCore.Game.Content.Load<Texture2D>("images/black");
             base.LoadContent();
         }
@@ -67,7 +68,7 @@ namespace Avatarmageddon {
             // single time.
             if (timeElapsed > MIN_VIEW_TIME && !optionPromptAdded) {
                 optionPromptAdded = true;
-                GameCore.ActionPromptManager.AddPrompt(PromptPosition.LowerCenter, new ActionPromptBlinking(this, "", Microsoft.Xna.Framework.Input.Buttons.A, "Continue     ", Microsoft.Xna.Framework.Input.Buttons.B, "Cancel", 1f, Color.LightGray));
+                GameCore.ActionPromptManager.AddPrompt(PromptPosition.Lower, new ActionPromptBlinking(this, "", Microsoft.Xna.Framework.Input.Buttons.A, "Continue     ", Microsoft.Xna.Framework.Input.Buttons.B, "Cancel", 1f, Color.LightGray));
             }
         }
 

@@ -125,7 +125,7 @@ namespace ObdaRix.Graphics
                 {
                     // Prompts of inactive screens stay stored and are just not drawn, so they
                     // reappear when the screen becomes active again.
-                    if (prompt.owner.ScreenState == ScreenState.Active)
+                    if (prompt.owner.ScreenState == ScreenState.VisibleAndActive)
                     {
                         DrawPrompt((PromptPosition)keyValue.Key, prompt, gameTime);
                     }
@@ -176,7 +176,7 @@ namespace ObdaRix.Graphics
                 // Relies on a Blinking type always being an ActionPromptBlinking; any other class
                 // throws InvalidCastException here.
                 ActionPromptBlinking promptBlink = (ActionPromptBlinking)prompt;
-                color = promptBlink.blinkColor.GetPulsedColor(Color.White, promptBlink.blinkRate, gameTime);
+                color = Utils.GetPulsedColor(promptBlink.blinkColor, Color.White, promptBlink.blinkRate, gameTime);
             }
 
             Vector2 bPos = new Vector2(0, GetPromptYPos(pos));

@@ -2,6 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ObdaRix_Data;
+using Range = ObdaRix_Data.Range;
 
 namespace ObdaRix.Helper
 {
@@ -20,6 +21,26 @@ namespace ObdaRix.Helper
             // Uniform between min and max; min greater than max still works and just flips the
             // order.
             return MathHelper.Lerp(range.min, range.max, (float)GameCore.Random.NextDouble());
+        }
+
+        /// <summary>
+        /// Packs the range into a vector
+        /// </summary>
+        /// <param name="range">Range to extend.</param>
+        /// <returns>A vector of (min, max).</returns>
+        public static Vector2 ToVector2(this Range range)
+        {
+            return new Vector2(range.min, range.max);
+        }
+
+        /// <summary>
+        /// Will tell whether both ends of the range are zero
+        /// </summary>
+        /// <param name="range">Range to extend.</param>
+        /// <returns>True if min and max are both zero.</returns>
+        public static bool IsZero(this Range range)
+        {
+            return range.min == 0 && range.max == 0;
         }
     }
 

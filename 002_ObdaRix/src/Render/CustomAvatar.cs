@@ -610,9 +610,9 @@ namespace ObdaRix.Render
             // No point running the animation twice:
             if (!IsPlaying(name))
             {
-                // Names from RepairTool upward only play as overrides, and for those this call
+                // Names from Aim upward only play as overrides, and for those this call
                 // does nothing.
-                if (name < AvatarAnimationName.RepairTool)
+                if (name < AvatarAnimationName.Aim)
                 {
                     AvatarAnimationParams newParams = GameCore.PoolManager.Get<AvatarAnimationParams>();
                     newParams.Initialize(name, (float)BLEND_IN_TIME.TotalSeconds);
@@ -643,8 +643,8 @@ namespace ObdaRix.Render
 
         public void PlayOverrideAnimation(AvatarAnimationName name)
         {
-            // Names below RepairTool are ignored here. They must go through PlayAnimation.
-            if (name >= AvatarAnimationName.RepairTool)
+            // Names below Aim are ignored here. They must go through PlayAnimation.
+            if (name >= AvatarAnimationName.Aim)
             {
                 foreach (AvatarAnimationParams animParams in currentOverrideAnimations)
                 {

@@ -109,7 +109,7 @@ namespace ObdaRix.Screen
                 // lower screens visible but inactive.
                 if (screen.ScreenState == ScreenState.Hidden)
                     screenState = ScreenState.Hidden;
-                else if (screen.ScreenAlphaType == ScreenAlphaType.SEMI_TRANSPARENT)
+                else if (screen.ScreenAlphaType == ScreenAlphaType.Transparent)
                     screenState = ScreenState.VisibleAndInactive;
                 else
                     screenState = ScreenState.Hidden;
