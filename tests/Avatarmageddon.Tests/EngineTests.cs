@@ -1,0 +1,211 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using ObdaRix;
+using ObdaRix.Fonts;
+using ObdaRix.Input;
+using ObdaRix.Screen;
+using ObdaRix.Sound;
+using ObdaRix.World;
+using Xunit;
+
+namespace Avatarmageddon.Tests
+{
+    /// <summary>
+    /// The engine rules the game's jobs rest on, run inside the started game.
+    /// </summary>
+    public class EngineTests
+    {
+        private class CountingScreen : GameScreen
+        {
+            public int Inputs;
+
+            public CountingScreen(ScreenAlphaType alphaType) : base(alphaType) { }
+
+            public override void HandleInput()
+            {
+                Inputs++;
+            }
+        }
+
+        private class Ball : WorldObject
+        {
+            public WorldObject HitBy;
+
+            public void Place(Vector3 position, float radius)
+            {
+                WorldTranslation = position;
+                IsCollidable = true;
+                ColliderSphere sphere = GameCore.PoolManager.Get<ColliderSphere>();
+                sphere.SetBounds(new BoundingSphere(position, radius));
+                SetCollider(sphere);
+            }
+
+            public override void OnCollision(CollisionInfo info)
+            {
+                HitBy = info.collidingObject;
+            }
+        }
+
+        private class Token : IPoolable
+        {
+            public uint ResourceID { get; set; }
+            public int Uses;
+
+            public void Reset()
+            {
+                Uses = 0;
+            }
+        }
+
+        [Fact]
+        public void ScreensAreAddedAndRemovedOnTheNextUpdateAndOnlyTheTopTakesInput()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                ScreenManager screens = GameCore.ScreenManager;
+                CountingScreen below = new CountingScreen(ScreenAlphaType.Opaque);
+                CountingScreen over = new CountingScreen(ScreenAlphaType.Transparent);
+                screens.AddScreen(below);
+                screens.AddScreen(over);
+                Assert.NotSame(over, play.Top);
+
+                play.Step();
+                Assert.Same(over, play.Top);
+                Assert.Equal(ScreenState.VisibleAndActive, over.ScreenState);
+                Assert.Equal(ScreenState.VisibleAndInactive, below.ScreenState);
+                Assert.Equal((1, 0), (over.Inputs, below.Inputs));
+
+                CountingScreen opaque = new CountingScreen(ScreenAlphaType.Opaque);
+                screens.AddScreen(opaque);
+                play.Step();
+                Assert.Equal(ScreenState.Hidden, over.ScreenState);
+                Assert.Equal(ScreenState.Hidden, below.ScreenState);
+
+                opaque.ExitScreen();
+                Assert.Same(opaque, play.Top);
+                play.Step();
+                Assert.Same(over, play.Top);
+                Assert.Equal(2, over.Inputs);
+            }
+        }
+
+        [Fact]
+        public void InputSeesPressAndReleaseEdgesAndMapsAPlayerToThePadThatPressed()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                InputManager input = GameCore.InputManager;
+                Assert.False(input.SetPlayer(PlayerIndex.One, Buttons.A));
+
+                GamePad.SetState(PlayerIndex.Two, new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.A));
+                play.Step();
+                Assert.True(input.IsButtonPress(Buttons.A));
+                Assert.True(input.SetPlayer(PlayerIndex.One, Buttons.A));
+                Assert.Equal(PlayerIndex.Two, input.Player1);
+                Assert.True(input.IsButtonDown(Buttons.A, PlayerIndex.One));
+
+                play.Step();
+                Assert.False(input.IsButtonPress(Buttons.A));
+                Assert.True(input.IsButtonDown(Buttons.A));
+
+                GamePad.SetState(PlayerIndex.Two, new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0));
+                play.Step();
+                Assert.True(input.IsButtonRelease(Buttons.A, PlayerIndex.One));
+                Assert.False(input.IsButtonDown(Buttons.A));
+                GamePad.SetConnected(PlayerIndex.Two, false);
+            }
+        }
+
+        [Fact]
+        public void PooledObjectsComeBackResetAndAreReused()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                GameCore.PoolManager.AddPool<Token>(1);
+                Token token = GameCore.PoolManager.Get<Token>();
+                token.Uses = 3;
+                GameCore.PoolManager.Return(token);
+
+                Token again = GameCore.PoolManager.Get<Token>();
+                Assert.Same(token, again);
+                Assert.Equal(0, again.Uses);
+                Assert.NotSame(token, GameCore.PoolManager.Get<Token>());
+            }
+        }
+
+        [Fact]
+        public void OverlappingCollidersHitEachOtherAndARayFindsTheNearest()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                Ball near = new Ball();
+                Ball far = new Ball();
+                Ball apart = new Ball();
+                near.Place(new Vector3(0, 0, -5), 1);
+                far.Place(new Vector3(0, 0, -6.5f), 1);
+                apart.Place(new Vector3(20, 0, 0), 1);
+                GameCore.WorldManager.AddWorldObject(near);
+                GameCore.WorldManager.AddWorldObject(far);
+                GameCore.WorldManager.AddWorldObject(apart);
+                play.Step();
+
+                Assert.Same(far, near.HitBy);
+                Assert.Same(near, far.HitBy);
+                Assert.Null(apart.HitBy);
+
+                Ray ray = new Ray(Vector3.Zero, Vector3.Forward);
+                GameCore.WorldManager.RayWorldIntersection(ref ray, out WorldObject hit, out float distance);
+                Assert.Same(near, hit);
+                Assert.Equal(4, distance, 3);
+
+                ray = new Ray(Vector3.Zero, Vector3.Up);
+                GameCore.WorldManager.RayWorldIntersection(ref ray, out hit, out distance);
+                Assert.Null(hit);
+            }
+        }
+
+        [Fact]
+        public void UniqueCuesPlayOncePerTagAndMusicChangesOnlyForAnotherCue()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                SoundManager sound = GameCore.SoundManager;
+                sound.PlayUniqueCue("alarm", "Base_Damage_Loop", false);
+                sound.PlayUniqueCue("alarm", "Base_Repair_Loop", false);
+                Assert.True(sound.IsPlayingUniqueCue("alarm"));
+                sound.StopUniqueCue("alarm");
+                Assert.False(sound.IsPlayingUniqueCue("alarm"));
+                sound.PlayUniqueCue("alarm", "Base_Repair_Loop", false);
+                Assert.True(sound.IsPlayingUniqueCue("alarm"));
+
+                sound.PlayMusic("Music_Island");
+                var island = sound.CurrentMusic;
+                sound.PlayMusic("Music_Island");
+                Assert.Same(island, sound.CurrentMusic);
+                sound.PlayMusic("Music_Snow");
+                Assert.True(island.IsStopped);
+                Assert.Equal("Music_Snow", sound.CurrentMusic.Name);
+                Assert.True(sound.CurrentMusic.IsPlaying);
+            }
+        }
+
+        [Fact]
+        public void FontsComeFromTheirDefinitionFiles()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                Font font = GameCore.FontManager.GetFont("fonts/HUDLarge");
+                Assert.Equal(1, font.SpriteFont.Spacing);
+                Assert.Same(font, GameCore.FontManager.GetFont("fonts/HUDLarge"));
+                Assert.True(font.Height > 0);
+            }
+        }
+    }
+}
