@@ -47,7 +47,7 @@ namespace Avatarmageddon.Tests
 
         public GameScreen Top
         {
-            get { return GameCore.ScreenManager.TopScreen; }
+            get { return GameCore.ScreenManager?.TopScreen; }
         }
 
         public void Step(int frames = 1)
