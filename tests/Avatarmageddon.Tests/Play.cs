@@ -23,6 +23,7 @@ namespace Avatarmageddon.Tests
 
         public readonly MyGameCore Game;
         public readonly string StorageRoot;
+        private bool started;
 
         public Play(string storageRoot = null)
         {
@@ -45,15 +46,20 @@ namespace Avatarmageddon.Tests
             get { return Path.Combine(StorageRoot, "Avatarmageddon", "avatarmageddon.sav"); }
         }
 
+        /// <summary>
+        /// The engine keeps its managers in statics, so before this game's first frame they are
+        /// still the last game's.
+        /// </summary>
         public GameScreen Top
         {
-            get { return GameCore.ScreenManager?.TopScreen; }
+            get { return started ? GameCore.ScreenManager.TopScreen : null; }
         }
 
         public void Step(int frames = 1)
         {
             for (int i = 0; i < frames; i++)
                 Game.Tick();
+            started = true;
         }
 
         public void Seconds(float seconds)
@@ -67,7 +73,7 @@ namespace Avatarmageddon.Tests
         public T Until<T>(float seconds = 10) where T : GameScreen
         {
             for (int i = 0; i < seconds / Frame && !(Top is T); i++)
-                Game.Tick();
+                Step();
             Assert.IsType<T>(Top);
             return (T)Top;
         }

@@ -7,8 +7,8 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     /// <summary>
     /// Prints its title, text and numbered buttons. D-pad up and down move the focus, A picks the
-    /// focused button, B closes the box without a choice. Only presses made after the box opened
-    /// count.
+    /// focused button, B closes the box without a choice. A and B act when let go, as the box
+    /// keeps the press from the game, and only presses made after the box opened count.
     /// </summary>
     internal class MessageBoxResult : GuideResult
     {
@@ -16,6 +16,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         private int focus;
         private int? pickedButton;
         private GamePadState last;
+        private Buttons pressed;
 
         internal MessageBoxResult(string title, string text, IEnumerable<string> buttons, int focusButton, AsyncCallback callback, object state)
             : base(callback, state)
@@ -48,13 +49,12 @@ namespace Microsoft.Xna.Framework.GamerServices
             else if (IsPress(current, Buttons.DPadDown) && focus < buttons.Count - 1)
                 MoveFocus(focus + 1);
 
-            if (IsPress(current, Buttons.A))
+            if (IsPress(current, Buttons.A) || IsPress(current, Buttons.B))
+                pressed = current.IsButtonDown(Buttons.A) ? Buttons.A : Buttons.B;
+            else if (pressed != 0 && current.IsButtonUp(pressed))
             {
-                pickedButton = focus;
-                Complete(false);
-            }
-            else if (IsPress(current, Buttons.B))
-            {
+                if (pressed == Buttons.A)
+                    pickedButton = focus;
                 Complete(false);
             }
 
