@@ -34,22 +34,13 @@ namespace Avatarmageddon.Tests
         /// <summary>
         /// Runs the steps with the frames printed, and returns what was printed.
         /// </summary>
-        private static string Frames(Action steps)
+        private static string Printed(Action steps)
         {
-            TextWriter console = Console.Out;
-            StringWriter frames = new StringWriter();
-            Console.SetOut(frames);
-            GraphicsDevice.PrintFrames = true;
-            try
+            using (Frames frames = new Frames())
             {
                 steps();
+                return frames.All;
             }
-            finally
-            {
-                GraphicsDevice.PrintFrames = false;
-                Console.SetOut(console);
-            }
-            return frames.ToString();
         }
 
         /// <summary>
@@ -201,7 +192,7 @@ namespace Avatarmageddon.Tests
                 MainMenuScreen menu = play.ToMainMenu();
                 play.Press(Buttons.DPadDown);
                 play.Press(Buttons.A);
-                string frames = Frames(() =>
+                string frames = Printed(() =>
                 {
                     for (int page = 1; page <= 8; page++)
                     {
@@ -224,7 +215,7 @@ namespace Avatarmageddon.Tests
                 MyGameCore.GameManager.GameStats.SetLevelStats(2, 3456);
                 play.Press(Buttons.DPadDown);
                 play.Press(Buttons.DPadDown);
-                string frames = Frames(() =>
+                string frames = Printed(() =>
                 {
                     play.Press(Buttons.A);
                     play.Seconds(0.3f);
@@ -318,7 +309,7 @@ namespace Avatarmageddon.Tests
 
                 // At rest the credits take over 14 s; with the stick held up, a third of that.
                 Play.Hold(new Vector2(0, 1), Vector2.Zero, 0, 0);
-                string frames = Frames(() => play.Seconds(5.5f));
+                string frames = Printed(() => play.Seconds(5.5f));
                 Assert.Same(menu, play.Top);
                 InOrder(frames, texts.ToArray());
             }

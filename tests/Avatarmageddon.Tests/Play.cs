@@ -117,4 +117,38 @@ namespace Avatarmageddon.Tests
                 Directory.Delete(StorageRoot, true);
         }
     }
+
+    /// <summary>
+    /// Collects the frames the game prints while it lives.
+    /// </summary>
+    public sealed class Frames : IDisposable
+    {
+        private readonly StringWriter text = new StringWriter();
+        private readonly TextWriter console = Console.Out;
+
+        public Frames()
+        {
+            Console.SetOut(text);
+            GraphicsDevice.PrintFrames = true;
+        }
+
+        public string All
+        {
+            get { return text.ToString(); }
+        }
+
+        /// <summary>
+        /// The frame printed last: what the screen shows a quarter second after it changed.
+        /// </summary>
+        public string Last
+        {
+            get { return All.Substring(Math.Max(0, All.LastIndexOf("--- "))); }
+        }
+
+        public void Dispose()
+        {
+            GraphicsDevice.PrintFrames = false;
+            Console.SetOut(console);
+        }
+    }
 }
