@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -110,38 +109,35 @@ namespace Avatarmageddon.Tests
         [Fact]
         public void AnErrorOutOfTheGameShowsTheErrorBoxItsDetailsAndExitsToTheDashboard()
         {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(TextWriter.Synchronized(output));
-            GraphicsDevice.PrintFrames = true;
-            try
+            using (Frames frames = new Frames())
             {
-                Play.Release();
-                Task run = Task.Run(() => GameCore.Run<FailingGame>(new GameCoreParams(), new GraphicsInfo()));
+                try
+                {
+                    Play.Release();
+                    Task run = Task.Run(() => GameCore.Run<FailingGame>(new GameCoreParams(), new GraphicsInfo()));
 
-                // D-pad down and A pick "View Error Details", shown until A, which brings the box
-                // back; A then picks "Exit to Dashboard", which ends Run.
-                Assert.True(SpinWait.SpinUntil(() => Printed(output).Contains("[Unexpected Error]"), TimeSpan.FromSeconds(5)));
-                TapUntil(Buttons.DPadDown, () => CountOf(Printed(output), "> 2. View Error Details") == 1);
-                TapUntil(Buttons.A, () => CountOf(Printed(output), "The arena fell apart") >= 1);
-                Thread.Sleep(300);
-                Assert.Equal(1, CountOf(Printed(output), "[Unexpected Error]"));
-                TapUntil(Buttons.A, () => CountOf(Printed(output), "[Unexpected Error]") == 2);
-                TapUntil(Buttons.A, () => run.IsCompleted);
+                    // D-pad down and A pick "View Error Details", shown until A, which brings the box
+                    // back; A then picks "Exit to Dashboard", which ends Run.
+                    Assert.True(SpinWait.SpinUntil(() => frames.All.Contains("[Unexpected Error]"), TimeSpan.FromSeconds(5)));
+                    TapUntil(Buttons.DPadDown, () => CountOf(frames.All, "> 2. View Error Details") == 1);
+                    TapUntil(Buttons.A, () => CountOf(frames.All, "The arena fell apart") >= 1);
+                    Thread.Sleep(300);
+                    Assert.Equal(1, CountOf(frames.All, "[Unexpected Error]"));
+                    TapUntil(Buttons.A, () => CountOf(frames.All, "[Unexpected Error]") == 2);
+                    TapUntil(Buttons.A, () => run.IsCompleted);
 
-                Assert.Null(run.Exception);
-                string printed = Printed(output);
-                Assert.Contains("[Unexpected Error]" + System.Environment.NewLine
-                    + "The game had an unexpected error and had to shut down. We're sorry for the inconvenience." + System.Environment.NewLine
-                    + "> 1. Exit to Dashboard" + System.Environment.NewLine
-                    + "  2. View Error Details", printed);
-                Assert.Contains("InvalidOperationException: The arena fell apart", printed);
-            }
-            finally
-            {
-                Console.SetOut(console);
-                GraphicsDevice.PrintFrames = false;
-                Play.Release();
+                    Assert.Null(run.Exception);
+                    string printed = frames.All;
+                    Assert.Contains("[Unexpected Error]" + System.Environment.NewLine
+                        + "The game had an unexpected error and had to shut down. We're sorry for the inconvenience." + System.Environment.NewLine
+                        + "> 1. Exit to Dashboard" + System.Environment.NewLine
+                        + "  2. View Error Details", printed);
+                    Assert.Contains("InvalidOperationException: The arena fell apart", printed);
+                }
+                finally
+                {
+                    Play.Release();
+                }
             }
         }
 
@@ -165,15 +161,6 @@ namespace Avatarmageddon.Tests
             Play.Release();
             Thread.Sleep(100);
             Assert.True(SpinWait.SpinUntil(answered, TimeSpan.FromSeconds(5)), "no answer to " + button);
-        }
-
-        /// <summary>
-        /// What the game printed so far, read under the lock its writes take.
-        /// </summary>
-        private static string Printed(StringWriter output)
-        {
-            lock (Console.Out)
-                return output.ToString();
         }
 
         private static int CountOf(string printed, string text)

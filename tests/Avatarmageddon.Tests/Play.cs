@@ -119,22 +119,31 @@ namespace Avatarmageddon.Tests
     }
 
     /// <summary>
-    /// Collects the frames the game prints while it lives.
+    /// Collects the frames the game prints while it lives, also from a game run on another thread.
     /// </summary>
     public sealed class Frames : IDisposable
     {
         private readonly StringWriter text = new StringWriter();
+        private readonly TextWriter writer;
         private readonly TextWriter console = Console.Out;
 
         public Frames()
         {
-            Console.SetOut(text);
+            writer = TextWriter.Synchronized(text);
+            Console.SetOut(writer);
             GraphicsDevice.PrintFrames = true;
         }
 
+        /// <summary>
+        /// What was printed so far, read under the lock the writes take.
+        /// </summary>
         public string All
         {
-            get { return text.ToString(); }
+            get
+            {
+                lock (writer)
+                    return text.ToString();
+            }
         }
 
         /// <summary>
