@@ -372,8 +372,8 @@ namespace Avatarmageddon
             // below the threshold.
             GameCore.SoundManager.PlayUniqueCue3D("basewarning", BASE_LOWHEALTH_WARNING_CUE, false, audioEmitter);
 
-            // The emitter is reused if low health was entered before, and initialized again each
-            // time.
+            // A fresh emitter is taken each time: the one stopped before may now be another
+            // object's.
             if (lowHealthEmitter == null)
             {
                 lowHealthEmitter = GameCore.PoolManager.Get<ParticleEmitter>();
@@ -390,6 +390,7 @@ namespace Avatarmageddon
             // Reached only after StartLowHealthEffect has run, because lowHealth is true only
             // then, so the emitter is set.
             lowHealthEmitter.Stop(ParticleEffect.StoppingBehavior.Stop);
+            lowHealthEmitter = null;
         }
 
         void PlayDestroyEffect()
@@ -404,6 +405,7 @@ namespace Avatarmageddon
 
             // destroy low health plume
             lowHealthEmitter.Stop(ParticleEffect.StoppingBehavior.Stop);
+            lowHealthEmitter = null;
 
             // create and init base explosion
             ParticleEmitter emitter = GameCore.PoolManager.Get<ParticleEmitter>();

@@ -306,6 +306,37 @@ namespace Avatarmageddon.Tests
             }
         }
 
+        [Fact]
+        public void TheBaseFallingUnderAQuarterAgainAfterItsPlumeWasReusedStillEndsInLevelLost()
+        {
+            using (Play play = new Play())
+            using (Frames frames = new Frames())
+            {
+                GameplayScreen gameplay = StartLevel(play);
+                BaseStructure playerBase = gameplay.PlayerBase;
+                Func<int> emitters = () => GameCore.WorldManager.GetActiveObjects().OfType<ParticleEmitter>().Count(emitter => emitter.AttachedTo == playerBase);
+                playerBase.Damage(400);
+                Step(play, 1, () => emitters() == 2);
+                Assert.True(playerBase.LowHealth);
+                playerBase.Repair(400);
+                playerBase.EndRepair();
+                // The plume's particles die out and its emitter goes back to the pool, where the
+                // enemy's spawn effect takes it next.
+                Step(play, 6, () => emitters() == 1);
+
+                Enemy enemy = Enemy.Spawn(new Vector3(0, 3, 20), 1, EnemyType.A_Green, EnemySpawnType.Sky);
+                GameCore.WorldManager.AddWorldObject(enemy);
+                play.Step();
+                playerBase.Damage(400);
+                play.Step();
+                playerBase.Damage(playerBase.MaxHealth);
+
+                play.Until<LevelOverScreen>(8);
+                play.Seconds(0.3f);
+                Assert.Contains("\"Level Lost\"", frames.Last);
+            }
+        }
+
         /// <summary>
         /// From the start into the first area.
         /// </summary>
