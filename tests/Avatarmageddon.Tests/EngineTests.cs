@@ -138,7 +138,7 @@ namespace Avatarmageddon.Tests
         }
 
         [Fact]
-        public void OverlappingCollidersHitEachOtherAndARayFindsTheNearest()
+        public void OverlappingCollidersHitEachOtherAndARayFindsTheNearestAndPointsOnIt()
         {
             using (Play play = new Play())
             {
@@ -166,6 +166,24 @@ namespace Avatarmageddon.Tests
                 ray = new Ray(Vector3.Zero, Vector3.Up);
                 GameCore.WorldManager.RayWorldIntersection(ref ray, out hit, out distance);
                 Assert.Null(hit);
+
+                // A point is hit by a ray or a line only when it lies on it, not to its side.
+                ray = new Ray(Vector3.Zero, Vector3.Forward);
+                ColliderPoint point = new ColliderPoint();
+                point.SetBounds(new Vector3(0, 0, -8));
+                point.Intersects(ref ray, out float? along);
+                Assert.Equal(8, along);
+                point.SetBounds(new Vector3(4, 0, 0));
+                point.Intersects(ref ray, out along);
+                Assert.Null(along);
+
+                ColliderLine line = new ColliderLine();
+                line.SetBounds(new Ray(Vector3.Zero, Vector3.UnitX), 10);
+                CollisionInfo info = new CollisionInfo();
+                Vector3 onLine = new Vector3(3, 0, 0);
+                Vector3 offLine = new Vector3(0, 3, 0);
+                Assert.True(line.Intersects(ref onLine, ref info));
+                Assert.False(line.Intersects(ref offLine, ref info));
             }
         }
 

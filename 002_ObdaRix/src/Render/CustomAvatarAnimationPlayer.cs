@@ -21,10 +21,11 @@ namespace ObdaRix.Render
     /// </summary>
     public class CustomAvatarAnimationPlayer
     {
-        // Indices into the 71-bone avatar skeleton: collar, shoulder and elbow of the right arm;
-        // the torso adds the upper back, neck, head and the left arm's collar, shoulder and elbow.
-        private static readonly int[] RIGHT_ARM_BONES = new int[] { 8, 13, 18 };
-        private static readonly int[] TORSO_BONES = new int[] { 4, 7, 8, 9, 12, 13, 14, 17, 18 };
+        // Indices into the 71-bone avatar skeleton, by AvatarBone value: CollarRight 16,
+        // ShoulderRight 22 and ElbowRight 28 of the right arm; the torso adds BackUpper 5,
+        // CollarLeft 12, Neck 14, Head 19, ShoulderLeft 20 and ElbowLeft 25.
+        private static readonly int[] RIGHT_ARM_BONES = new int[] { 16, 22, 28 };
+        private static readonly int[] TORSO_BONES = new int[] { 5, 12, 14, 16, 19, 20, 22, 25, 28 };
 
         private TimeSpan length;
         private List<Keyframe> keyframes;

@@ -34,10 +34,9 @@ namespace ObdaRix.Render
         ParticleSettings settings;
         public bool DestroyOnFinish { get; set; }
         /// <summary>
-        /// True when the active range is empty, i.e. no particles are alive or pending, which is
-        /// the opposite of what the name says.
+        /// True when the active range is not empty, i.e. particles are alive or pending.
         /// </summary>
-        public bool HasActiveParticles => firstActiveParticle == firstFreeParticle;
+        public bool HasActiveParticles => firstActiveParticle != firstFreeParticle;
         public bool IsRunning => state == EffectState.Running;
 
         /// <summary>

@@ -78,7 +78,7 @@ namespace ObdaRix.Render
         {
             Vector3 position = new Vector3(0, radius, 0);
             Vector3 tangent = Vector3.Cross(position, Vector3.UnitX);
-            Vector3 normal = Vector3.Cross(position, tangent);
+            Vector3 normal = Vector3.Normalize(position);
             AddVertex(position, tangent, normal, new Vector2(0.5f, 0), false);
 
             int firstStripVertex = 2;
@@ -159,7 +159,7 @@ namespace ObdaRix.Render
 
                 position = new Vector3(xPosition, height, zPosition);
                 tangent = Vector3.Cross(position, Vector3.UnitX);
-                normal = Vector3.Cross(position, tangent);
+                normal = Vector3.Normalize(position);
                 textureCoordinate = new Vector2(i / (float) numVertices, strip * 0.5f / NUM_STRIPS);
                 AddVertex(position, tangent, normal, textureCoordinate, isOnEquator);
             }
@@ -168,7 +168,7 @@ namespace ObdaRix.Render
             // triangle interpolating from 1 back to 0.
             position = new Vector3((float)-scale * radius, height, 0);
             tangent = Vector3.Cross(position, Vector3.UnitX);
-            normal = Vector3.Cross(position, tangent);
+            normal = Vector3.Normalize(position);
             textureCoordinate = new Vector2(1, strip * 0.5f / NUM_STRIPS);
             AddVertex(position, tangent, normal, textureCoordinate, isOnEquator);
             return numVertices;
@@ -182,7 +182,7 @@ namespace ObdaRix.Render
                 // The southern copy mirrors Y and V, so the two hemispheres share one set of
                 // texture coordinates.
                 position = new Vector3(position.X, -position.Y, position.Z);
-                normal = Vector3.Cross(position, tangent);
+                normal = Vector3.Normalize(position);
                 texture = new Vector2(texture.X, 1 - texture.Y);
                 verts[nextVertex++] = new VertexPositionNormalTexture(position, normal, texture);
             }

@@ -77,7 +77,7 @@ namespace ObdaRix.View
 
 			up								= Vector3.Transform(up, yawMatrix * rollMatrix);
 			forward							= Vector3.Transform(forward, yawMatrix * pitchMatrix).GetNormalized();
-			right							= Vector3.Cross(forward, up);
+			right							= Vector3.Cross(forward, up).GetNormalized();
 
 			UpdateView();
 		}

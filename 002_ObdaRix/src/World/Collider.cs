@@ -252,9 +252,9 @@ namespace ObdaRix.World
         {
     		Vector3 toPoint = point - ray.Position;
 			float dot = Vector3.Dot(ray.Direction, toPoint);
-			// This tests for an exact zero dot product, so it matches only points exactly
-			// perpendicular to the direction, within the length from the origin.
-			if (dot == 0 && toPoint.LengthSquared() <= rayLength * rayLength)
+			// Matches only points exactly on the line: along the direction, at or ahead of the
+			// origin, within the length from it.
+			if (Vector3.Cross(ray.Direction, toPoint) == Vector3.Zero && dot >= 0 && toPoint.LengthSquared() <= rayLength * rayLength)
             {
                 info.position = point;
                 return true;

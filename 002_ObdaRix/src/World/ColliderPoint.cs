@@ -36,10 +36,10 @@ namespace ObdaRix.World {
 			distance = null;
 
 			Vector3 toPoint = point - ray.Position;
-			// Counts a hit only when the point is exactly perpendicular to the ray direction,
-			// reporting distance 0.
-			if( Vector3.Dot( ray.Direction, toPoint ) == 0 ) {
-				distance = 0;
+			// Counts a hit only when the point lies exactly on the ray, at or ahead of its origin,
+			// reporting how far along the ray it lies.
+			if( Vector3.Cross( ray.Direction, toPoint ) == Vector3.Zero && Vector3.Dot( ray.Direction, toPoint ) >= 0 ) {
+				distance = toPoint.Length();
 			}
 		}
 
@@ -64,9 +64,8 @@ namespace ObdaRix.World {
 
 			Vector3 toPoint = point - ray.Position;
 
-			// Same perpendicular test, also requiring the point within rayLength of the ray
-			// origin.
-			if (Vector3.Dot(ray.Direction, toPoint) == 0 && toPoint.LengthSquared() <= rayLength * rayLength) {
+			// Same on-the-ray test, also requiring the point within rayLength of the ray origin.
+			if (Vector3.Cross(ray.Direction, toPoint) == Vector3.Zero && Vector3.Dot(ray.Direction, toPoint) >= 0 && toPoint.LengthSquared() <= rayLength * rayLength) {
 				info.position = point;
 				return true;
 			}
