@@ -24,9 +24,13 @@ namespace Avatarmageddon
 
         public DisconnectScreen() : base(ScreenType.Disconnect, ScreenAlphaType.Opaque) 
         {
-            // Subscribed in the constructor and never removed, so the input manager keeps a
-            // reference to this screen after it exits.
+            // Subscribed in the constructor and removed in OnDestroy.
             GameCore.InputManager.AllControllersReconnected += OnAllControllersReconnected;
+        }
+
+        public override void OnDestroy()
+        {
+            GameCore.InputManager.AllControllersReconnected -= OnAllControllersReconnected;
         }
 
         public override void LoadContent()

@@ -241,12 +241,13 @@ namespace Avatarmageddon
                 string filename = Path.Combine(container.Path, saveFileName);
                 try
                 {
-                    // An exception here skips Close and leaves the stream open. Failures are
-                    // swallowed, so saving silently does nothing when it fails.
-                    FileStream fs = File.Open(filename, FileMode.Create);
-                    XmlSerializer serializer = new XmlSerializer(typeof(GameStatsData));
-                    serializer.Serialize(fs, data);
-                    fs.Close();
+                    // The stream is closed even when writing fails. Failures are swallowed, so
+                    // saving silently does nothing when it fails.
+                    using (FileStream fs = File.Open(filename, FileMode.Create))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(typeof(GameStatsData));
+                        serializer.Serialize(fs, data);
+                    }
                 }
                 // Catch all exceptions in case there are problems with the storage
                 // container or writing the file.
@@ -286,12 +287,13 @@ namespace Avatarmageddon
                         try
                         {
                             // Open up the file if it exists
-                            FileStream fs = File.Open(filename, FileMode.Open);
-                            XmlSerializer serializer = new XmlSerializer(typeof(GameStatsData));
+                            using (FileStream fs = File.Open(filename, FileMode.Open))
+                            {
+                                XmlSerializer serializer = new XmlSerializer(typeof(GameStatsData));
 
-                            // Read the data from the file
-                            data = (GameStatsData)serializer.Deserialize(fs);
-                            fs.Close();
+                                // Read the data from the file
+                                data = (GameStatsData)serializer.Deserialize(fs);
+                            }
                         }
                         catch
                         {

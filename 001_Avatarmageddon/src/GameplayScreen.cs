@@ -23,6 +23,7 @@ namespace Avatarmageddon
         /// effects can play out.
         /// </summary>
         const float LEVEL_END_TIME = 3f;
+        const int MAX_SPAWN_TRIES = 100;
 
         enum LevelState
         {
@@ -333,12 +334,13 @@ namespace Avatarmageddon
             Vector3 pos = Vector3.Zero;
 
             // Tries random angles until the point is at least 5 units, measured on the XZ plane,
-            // from every living enemy. If the circle has no such point, this never ends.
+            // from every living enemy. If MAX_SPAWN_TRIES angles find no such point, the last one is taken.
+            int tries = 0;
             do
             {
                 float angle = (float)GameCore.Random.NextDouble() * MathHelper.TwoPi;
                 pos = new Vector3(arenaRad * (float)Math.Cos(angle), (enemySize * 0.5f) + 0.5f, arenaRad * (float)Math.Sin(angle));
-            } while (IsTooCloseToAliveEnemy(ref pos));
+            } while (IsTooCloseToAliveEnemy(ref pos) && ++tries < MAX_SPAWN_TRIES);
 
             Enemy enemy = Enemy.Spawn(pos, speed.Next(), enemyType, spawnType);
 

@@ -36,7 +36,7 @@ namespace Avatarmageddon
             try
             {
                 // The device selector is not opened while the guide is visible;
-                // storageDeviceResult then stays null and Update waits until nothing completes.
+                // storageDeviceResult then stays null and Update tries again.
                 if (!Utils.IsGuideVisible())
                 {
                     storageDeviceResult = Guide.BeginShowStorageDeviceSelector(null, null);
@@ -68,6 +68,11 @@ namespace Avatarmageddon
             if (waitingForContinueResult)
             {
                 return;
+            }
+
+            if (storageDeviceResult == null && !abortDeviceSelect)
+            {
+                Initialize();
             }
 
             if (abortDeviceSelect || (storageDeviceResult != null && storageDeviceResult.IsCompleted))

@@ -115,12 +115,11 @@ namespace Avatarmageddon
 
             if (drawBackground)
             {
-                Rectangle background = new Rectangle((int)(position.X - 10), (int)(position.Y - 10), (int)(textSize.X + 20), (int)(textSize.Y * 0.9f + 20));
+                Rectangle background = new Rectangle((int)(position.X - textSize.X - 10), (int)(position.Y - 10), (int)(textSize.X + 20), (int)(textSize.Y * 0.9f + 20));
                 sp.Draw(textBackground, background, Color.White);
             }
 
-            // Position marks the right edge of the text, but the background rectangle above is
-            // still laid out from the unshifted position.
+            // Position marks the right edge of the text.
             position.X -= textSize.X;
             sp.DrawString(font, text, position.ToIntVector(), color);
         }

@@ -484,8 +484,8 @@ namespace Avatarmageddon{
             }
             else if (angle > -0.707f) {
                 // The sign of the cross product's Y picks the side of the facing the movement
-                // points to.
-                avatar.PlayAnimation(Vector3.Cross(WorldTransform.Forward, velocityNormalized).Y > 0f ? AvatarAnimationName.StrafeRight : AvatarAnimationName.StrafeLeft);
+                // points to: forward x right points down.
+                avatar.PlayAnimation(Vector3.Cross(WorldTransform.Forward, velocityNormalized).Y < 0f ? AvatarAnimationName.StrafeRight : AvatarAnimationName.StrafeLeft);
             }
             else {
                 avatar.PlayAnimation(AvatarAnimationName.RunBackward);

@@ -182,24 +182,20 @@ namespace Avatarmageddon
             ExitScreen();
         }
 
-        /// <summary>
-        /// Only the volumes need reverting, since they are the only settings applied before Apply.
-        /// </summary>
         private void CancelEntrySelected(object sender, EventArgs e)
         {
-            // revert any changes we may have made to the volumes
-            GameCore.SoundManager.SoundVolume = initialSoundSetting;
-            GameCore.SoundManager.MusicVolume = initialMusicSetting;
-
             OnCancel();
         }
 
         /// <summary>
-        /// Backing out with the cancel button goes here directly and skips the volume revert in
-        /// CancelEntrySelected, so live volume changes stay in place.
+        /// Backing out with the cancel button comes here directly. Only the volumes need
+        /// reverting, since they are the only settings applied before Apply.
         /// </summary>
         protected override void OnCancel()
         {
+            // revert any changes we may have made to the volumes
+            GameCore.SoundManager.SoundVolume = initialSoundSetting;
+            GameCore.SoundManager.MusicVolume = initialMusicSetting;
 
             ExitScreen();
         }

@@ -81,8 +81,8 @@ namespace Avatarmageddon
 			InitializeRenderNode();
 			InitializeSparkles();
 
-            // Nothing in this class has assigned audioEmitter at this point, so this cue is given
-            // whatever emitter value the field still holds.
+            // The emitter follows the powerup in UpdateAudioEmitter and goes with the pickup cue.
+            audioEmitter = GameCore.SoundManager.GetAudioEmitterFromPool();
             GameCore.SoundManager.PlayCue3D(SPAWN_CUE, audioEmitter);
 		}
 

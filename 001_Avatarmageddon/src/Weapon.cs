@@ -434,7 +434,7 @@ namespace Avatarmageddon
                 currentAmmo--;
 
             // out of ammo -> switch back to pistol
-            if (currentAmmo == 0)
+            if (currentParams.ammo > 0 && currentAmmo == 0)
             {
                 // The mode switches first so that the delay below uses the pistol's fire rate.
                 FireMode = FireMode.Pistol;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -96,6 +97,20 @@ namespace Avatarmageddon.Tests
                 Assert.Equal(stopped, walker.WorldTranslation);
                 Assert.InRange(health - playerBase.Health, 9.5f, 10.5f);
                 Assert.True(GameCore.SoundManager.IsPlayingUniqueCue("basedamage"));
+            }
+        }
+
+        [Fact]
+        public void AWaveTooBigToSpreadOverTheRimStillRisesWhole()
+        {
+            using (Play play = new Play())
+            {
+                GameplayScreen gameplay = StartLevel(play);
+                Level.Wave crowd = new Level.Wave(1);
+                crowd.Add(EnemyType.A_Green, EnemySpawnType.Ground, 50, 0.5f, 1.0f);
+                gameplay.CurrentLevel.Waves[0] = crowd;
+                Assert.True(Task.Run(() => Step(play, 2, () => gameplay.CurrentWave == 1)).Wait(TimeSpan.FromSeconds(10)));
+                Assert.Equal(50, Enemies().Length);
             }
         }
 

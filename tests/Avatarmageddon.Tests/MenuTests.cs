@@ -99,6 +99,18 @@ namespace Avatarmageddon.Tests
         }
 
         [Fact]
+        public void ACorruptSaveFileIsReplacedByTheDefaults()
+        {
+            using (Play play = new Play())
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(play.SaveFile));
+                File.WriteAllText(play.SaveFile, "<GameStatsData><levels>");
+                play.Until<LogoScreen>(1);
+                Assert.Equal(new[] { true, false, false }, ReadSaveFile(play).levels.ConvertAll(l => l.unlocked));
+            }
+        }
+
+        [Fact]
         public void WithoutAStorageDeviceNoAsksAgainAndYesGoesOnWithoutSaving()
         {
             using (Play play = new Play())

@@ -7,7 +7,7 @@ namespace Avatarmageddon_Data
     {
         public WeaponType type;
 
-        /// <summary>Shots left when the mode is picked up; negative is unlimited.</summary>
+        /// <summary>Shots left when the mode is picked up; zero or negative is unlimited.</summary>
         public int ammo;
 
         /// <summary>Shots per burst; negative is full auto.</summary>
