@@ -89,10 +89,11 @@ namespace ObdaRix
                 if (GamePad.GetState(PlayerIndex.One).IsButtonDown(Buttons.A)) { displayException = false; shownMessage = false; }
             }
 
+            // ShowErrorMessage sets shownMessage once the box is open, so while the Guide is
+            // visible it is tried again on the next update.
             if (!shownMessage)
             {
                 ShowErrorMessage();
-                shownMessage = true;
             }
             else if (guideResult != null && guideResult.IsCompleted)
             {

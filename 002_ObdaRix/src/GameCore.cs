@@ -525,16 +525,12 @@ namespace ObdaRix
 			// FullScreen set to false never take effect.
 			info.fullScreen = true; // no windowed mode for these games
 			
-			// Ensure that each display adapter supports the chosen shader model.
-			foreach (GraphicsAdapter adapter in GraphicsAdapter.Adapters)
+			// Ensure that the default adapter, which the device is created on, supports the chosen
+			// shader model.
+			GraphicsDeviceCapabilities gdc = GraphicsAdapter.DefaultAdapter.GetCapabilities(DeviceType.Hardware);
+			if (gdc.MaxPixelShaderProfile < info.pixelShaderProfile)
 			{
-				GraphicsDeviceCapabilities gdc = adapter.GetCapabilities(DeviceType.Hardware);
-				// One adapter below the required pixel shader profile aborts startup, even if the
-				// default adapter would have been fine.
-				if (gdc.MaxPixelShaderProfile < info.pixelShaderProfile)
-				{
-					throw new NotSupportedException("This adapter does not support Shader Model (" + info.pixelShaderProfile + ")");
-				}
+				throw new NotSupportedException("This adapter does not support Shader Model (" + info.pixelShaderProfile + ")");
 			}
 
 			// The handler is attached again on every call, so repeated graphics changes stack

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace ObdaRix.Fonts
@@ -37,7 +38,12 @@ public class FontManager
 
 		// A FontDefinition asset supplies the real sprite font path and spacing; without one, the
 		// name itself is loaded as a SpriteFont with zero spacing.
-		var fontDefinition	= GameCore.Game.Content.Load<ObdaRix_Data.FontDefinition>(name);
+		ObdaRix_Data.FontDefinition fontDefinition	= null;
+		try {
+			fontDefinition	= GameCore.Game.Content.Load<ObdaRix_Data.FontDefinition>(name);
+		}
+		catch (ContentLoadException) {
+		}
 		
 		if (fontDefinition != null){
 			var spriteFont	= GameCore.Game.Content.Load<SpriteFont>(fontDefinition.fontLocation);

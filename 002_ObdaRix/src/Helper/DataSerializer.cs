@@ -18,22 +18,14 @@ namespace ObdaRix.Helper
         public static void SaveData(string fileName, object data)
         {
             const string subFolder = "Data";
-            // The path is relative to the current working directory, and the Data folder is not
-            // created here.
+            // The path is relative to the current working directory, and the Data folder is
+            // created when missing. A failure reaches the caller.
             string path = Path.Combine(subFolder, fileName);
-            // Every failure, including a null data argument, is swallowed, so the caller cannot
-            // tell whether the save took place.
-            try
+            Directory.CreateDirectory(subFolder);
+            using (Stream writer = File.Create(path))
             {
-                Stream writer = File.Create(path);
                 XmlSerializer serializer = new XmlSerializer(data.GetType());
                 serializer.Serialize(writer, data);
-                // The stream is not closed when Serialize throws, so the file can stay open until
-                // it is finalized.
-                writer.Close();
-            }
-            catch
-            {
             }
         }
         /// <summary>

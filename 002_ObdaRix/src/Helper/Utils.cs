@@ -51,10 +51,8 @@ namespace ObdaRix.Helper
                 {
                     sourceRect.Width = Math.Min(texture.Width, destinationRectangle.Width - x * texture.Width);
                     sourceRect.Height = Math.Min(texture.Height, destinationRectangle.Height - y * texture.Height);
-                    // Tiles start from the origin and not from destinationRectangle.X/Y, so only
-                    // its size is used.
-                    destRect.X = x * texture.Width;
-                    destRect.Y = y * texture.Height;
+                    destRect.X = destinationRectangle.X + x * texture.Width;
+                    destRect.Y = destinationRectangle.Y + y * texture.Height;
                     destRect.Width = sourceRect.Width;
                     destRect.Height = sourceRect.Height;
                     batch.Draw(texture, destRect, sourceRect, color, 0,

@@ -235,8 +235,7 @@ namespace ObdaRix.Screen
             // Stops at Count - 2, so with one screen or none nothing is destroyed.
             for (int i = 0; i <= screens.Count - 2; ++i)
             {
-                screens[i].ReadyToDestroy = true;
-                screensToDestroy.Add(screens[i]);
+                DestroyScreen(screens[i]);
             }
         }
 
@@ -244,8 +243,7 @@ namespace ObdaRix.Screen
         {
             foreach (GameScreen screen in screens)
             {
-                screen.ReadyToDestroy = true;
-                screensToDestroy.Add(screen);
+                DestroyScreen(screen);
             }
         }
 

@@ -131,9 +131,10 @@ namespace ObdaRix.World
 
         public override void AboutToDestroyRenderNode(object sender, EventArgs e)
         {
-            // The effect is going away, so this emitter has nothing left to drive.
+            // The effect is going away, so this emitter has nothing left to drive or follow.
             ReadyToDestroy = true;
             effect = null;
+            Detach();
 
             base.AboutToDestroyRenderNode(sender, e);
         }
@@ -167,8 +168,8 @@ namespace ObdaRix.World
             // attach particle emitter to its parent's position
             Vector3 particlePosition = attachedTo != null ? WorldTranslation + attachedTo.WorldTranslation : WorldTranslation;
 
-            // Work out how fast particles should be moving.
-            Vector3 particleVelocity = useFixedVelocity ? fixedVelocity : (particlePosition - previousPosition) / dt;
+            // Work out how fast particles should be moving; a frame with no elapsed time moves nothing.
+            Vector3 particleVelocity = useFixedVelocity ? fixedVelocity : (dt > 0 ? (particlePosition - previousPosition) / dt : Vector3.Zero);
 
             // update the effect's world transform, since it could have changed due to the particle being attached to a moving object
             effect.WorldTransform = Matrix.CreateTranslation(particlePosition);

@@ -236,6 +236,12 @@ namespace ObdaRix.World
             {
                 DestroyWorldObject(obj);
             }
+            // Objects still waiting to be added go with the rest.
+            foreach (WorldObject obj in objectsToAdd.Keys)
+            {
+                DestroyWorldObject(obj);
+            }
+            objectsToAdd.Clear();
             localPlayers.Clear();
 
             // Runs the queue at once, so the world is empty on return rather than at the next

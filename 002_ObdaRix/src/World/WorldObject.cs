@@ -337,9 +337,9 @@ namespace ObdaRix.World
 		{
 			if (newRenderNode != null){
 				if (owner != null) {
-					// With an owner, the current renderNode is dereferenced without a null check,
-					// so the first node has to be set before joining a container.
-					renderNode.AboutToDestroy	-= AboutToDestroyRenderNode;
+					// An object may join a container before it has its first node.
+					if (renderNode != null)
+						renderNode.AboutToDestroy	-= AboutToDestroyRenderNode;
 					owner.ChangeRenderNodeReference(renderNode, newRenderNode);
 				}
 
