@@ -4,8 +4,10 @@ using Microsoft.Xna.Framework.Input;
 using ObdaRix;
 using ObdaRix.Fonts;
 using ObdaRix.Input;
+using ObdaRix.Render;
 using ObdaRix.Screen;
 using ObdaRix.Sound;
+using ObdaRix.View;
 using ObdaRix.World;
 using Xunit;
 
@@ -223,6 +225,28 @@ namespace Avatarmageddon.Tests
                 Assert.Equal(1, font.SpriteFont.Spacing);
                 Assert.Same(font, GameCore.FontManager.GetFont("fonts/HUDLarge"));
                 Assert.True(font.Height > 0);
+            }
+        }
+
+        private class OpenRing : ShapeRing
+        {
+            public VertexPositionNormalTexture[] Verts { get { return verts; } }
+            public int[] Indices { get { return indices; } }
+        }
+
+        [Fact]
+        public void ARingHasTheSegmentsItIsGivenAndEachPartIndexesOnlyItsOwnVertices()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                OpenRing ring = new OpenRing();
+                ring.Initialize(1, 2, 1, 8);
+                // Four parts of 9 vertex pairs each, and the texture goes once around.
+                Assert.Equal(72, ring.Verts.Length);
+                Assert.Equal(1, ring.Verts[71].TextureCoordinate.X);
+                for (int i = 0; i < ring.Indices.Length; i++)
+                    Assert.InRange(ring.Indices[i], i / 48 * 18, i / 48 * 18 + 17);
             }
         }
     }

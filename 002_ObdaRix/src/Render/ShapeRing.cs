@@ -28,8 +28,8 @@ namespace ObdaRix.Render
 
         protected override int NUM_INDICES
         {
-            // With 64 segments this is 64 * 24 + 12 = 1548 indices, 516 triangles.
-            get { return NUM_SEGMENTS * 4 * 6 + 12; }
+            // With 64 segments this is 64 * 24 = 1536 indices, 512 triangles.
+            get { return NUM_SEGMENTS * 4 * 6; }
         }
 
         public ShapeRing()
@@ -48,7 +48,7 @@ namespace ObdaRix.Render
 
         public void Initialize(float innerRadius, float outerRadius, float height, int numSegments)
         {
-            Initialize(null, innerRadius, outerRadius, height, numSegments);
+            Initialize(null, innerRadius, outerRadius, height, 1, numSegments);
         }
         
         public void Initialize(string textureName, float innerRadius, float outerRadius, float height, int textureScale, int _numSegments)
@@ -117,6 +117,12 @@ namespace ObdaRix.Render
                     uv2
                     );
                 angle += angleStep;
+
+                // The last pair only closes the seam; a quad from it would reach into the next part.
+                if (i == NUM_SEGMENTS)
+                {
+                    break;
+                }
 
                 // create indices
                 // while were at it, create the indices for the cap
