@@ -249,5 +249,26 @@ namespace Avatarmageddon.Tests
                     Assert.InRange(ring.Indices[i], i / 48 * 18, i / 48 * 18 + 17);
             }
         }
+
+        [Fact]
+        public void ACustomEffectOnOneModelLeavesTheSharedModelsOwnEffects()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                CustomModel custom = new CustomModel();
+                CustomModel plain = new CustomModel();
+                custom.Initialize("models/shared");
+                plain.Initialize("models/shared");
+                ModelMeshPart part = plain.Model.Meshes[0].MeshParts[0];
+                Effect own = part.Effect;
+
+                custom.SetEffect("effects/Textured", "Textured");
+                custom.Draw(new FreeCamera(Camera.ViewportLocation.FullScreen));
+                Assert.Same(own, part.Effect);
+                custom.LoadModel("models/shared");
+                Assert.Same(own, part.Effect);
+            }
+        }
     }
 }

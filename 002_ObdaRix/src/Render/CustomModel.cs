@@ -18,6 +18,7 @@ namespace ObdaRix.Render
 		private Matrix[]					transforms;
 		private Effect[]					originalEffects;
 		private Texture2D[]					originalTextures;
+		private Effect[]					customEffects;
 		private Effect						customEffect;
 		private string						technique;
 		public DelegateSetEffectParams		SetEffectParams;
@@ -32,6 +33,7 @@ namespace ObdaRix.Render
 		/// to BasicDraw.
 		/// </summary>
 		public override void OnReset() {
+			SetEffect((Effect)null, null);
 			this.model								= null;
 			this.transforms							= null;
 			this.originalEffects					= null;
@@ -46,6 +48,7 @@ namespace ObdaRix.Render
 			LoadModel(filename);
 		}
 		public void LoadModel(string filename) {
+			SetEffect((Effect)null, null);
 			transforms = null;
 			originalEffects = null;
 			originalTextures = null;
@@ -64,17 +67,23 @@ namespace ObdaRix.Render
 		}
 		
 		/// <summary>
-		/// A non-null effect and technique swaps every mesh part to its own clone of the effect and
-		/// records the original effects and textures in mesh-part order. Passing null for either
-		/// restores the originals. A model must be loaded first.
+		/// A non-null effect and technique gives every mesh part its own clone of the effect and
+		/// records the original effects and textures in mesh-part order. The model is shared through
+		/// the content manager, so the clones sit on its parts only while CustomDraw draws. Passing
+		/// null for either restores the originals. A model must be loaded first.
 		/// </summary>
 		public void SetEffect(Effect _effect, string techniqueName) {
 			this.customEffect			= _effect;
 			this.technique				= techniqueName;
+			if(customEffects != null) {
+				foreach (Effect clone in customEffects) { clone.Dispose(); }
+				customEffects				= null;
+			}
 			if((customEffect != null) && (techniqueName != null)) {
 				DrawMethod					= new DelegateDraw(CustomDraw);
 				List<Effect> originalEffects	= new List<Effect>();
 				List<Texture2D> originalTextures= new List<Texture2D>();
+				List<Effect> customEffects		= new List<Effect>();
 				Effect effects;
 				foreach (ModelMesh mesh in model.Meshes) {
 					foreach (ModelMeshPart meshPart in mesh.MeshParts) {
@@ -82,16 +91,15 @@ namespace ObdaRix.Render
 						originalEffects.Add(effects);
 						// Parts without BasicEffect must expose a "Texture" parameter.
 						originalTextures.Add(effects is BasicEffect ? (effects as BasicEffect).Texture : effects.Parameters["Texture"].GetValueTexture2D());
-						meshPart.Effect = customEffect.Clone(GameCore.Game.GraphicsDevice);
+						customEffects.Add(customEffect.Clone(GameCore.Game.GraphicsDevice));
 					}
 				}
 				this.originalEffects			= originalEffects.ToArray();
 				this.originalTextures			= originalTextures.ToArray();
+				this.customEffects				= customEffects.ToArray();
 			}
 			else {
 				DrawMethod						= new DelegateDraw(BasicDraw);
-				// Calling this twice with a custom effect overwrites the saved originals with the
-				// clones, so they cannot be restored afterwards.
 				if(originalEffects != null) {
 					int i = 0;
 					foreach (ModelMesh mesh in model.Meshes) {
@@ -127,9 +135,12 @@ namespace ObdaRix.Render
 		}
 		private void CustomDraw(Camera camera) {
 			int i = 0;
+			int j = 0;
+			int k = 0;
 			Matrix meshTransform;
 			foreach (ModelMesh mesh in model.Meshes) {
 				meshTransform = transforms[mesh.ParentBone.Index] * FullTransform;
+				foreach (ModelMeshPart meshPart in mesh.MeshParts) { meshPart.Effect = customEffects[j++]; }
 				foreach (Effect effect in mesh.Effects) {
 					effect.CurrentTechnique = effect.Techniques[technique];
 					// The texture index advances only when the callback is set, and it follows the
@@ -137,6 +148,7 @@ namespace ObdaRix.Render
 					if(SetEffectParams != null) { SetEffectParams(effect, this, originalTextures[i++], camera, ref meshTransform); }
 				}
 				mesh.Draw();
+				foreach (ModelMeshPart meshPart in mesh.MeshParts) { meshPart.Effect = originalEffects[k++]; }
 			}
 		}
 	}
