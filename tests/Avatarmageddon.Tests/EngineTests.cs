@@ -270,5 +270,21 @@ namespace Avatarmageddon.Tests
                 Assert.Same(own, part.Effect);
             }
         }
+
+        [Fact]
+        public void InstancedBoxesCountAgainWhenTheirCapacityChanges()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                InstancedShapeBox boxes = new InstancedShapeBox();
+                boxes.Initialize(null, Vector3.One, 4);
+                Matrix world = Matrix.Identity;
+                for (int i = 0; i < 4; i++)
+                    boxes.AddInstance(ref world);
+                boxes.Initialize(null, Vector3.One, 2);
+                Assert.Equal(0, boxes.AddInstance(ref world));
+            }
+        }
     }
 }

@@ -139,10 +139,11 @@ namespace ObdaRix.Render
                 vertexBuffer = new VertexBuffer(GameCore.Game.GraphicsDevice, vertexElementSize * NUM_VERTICES, BufferUsage.None);
             }
 
-            // Reallocating drops any stored transforms, but instanceCount is not cleared here.
+            // Reallocating drops any stored transforms, so the count starts again from zero.
             if (instances == null || instances.Length != maxInstances)
             {
                 instances = new Matrix[maxInstances];
+                instanceCount = 0;
             }
 
             SetData(dimensions);
