@@ -62,7 +62,7 @@ namespace ObdaRix.Render
             }
 
             verts.Add(new VertexPositionColor(start, startColor));
-            indices.Add(0);
+            indices.Add(indices.Count);
         }
 
         // --------------------------------------------------------------------
