@@ -160,6 +160,10 @@ namespace ObdaRix.Render
                 int bufferSize = VertexParticle.SizeInBytes * particles.Length;
                 // Points usage is required because particles are drawn as a point list, one vertex
                 // per particle.
+                if (vertexBuffer != null)
+                {
+                    vertexBuffer.Dispose();
+                }
                 vertexBuffer = new DynamicVertexBuffer(device, bufferSize, BufferUsage.WriteOnly | BufferUsage.Points);
                 if (vertexDeclaration == null)
                 {

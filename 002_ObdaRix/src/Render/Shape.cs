@@ -84,6 +84,7 @@ namespace ObdaRix.Render
         if (effectName == null || effectName != _effect)
         {
           Effect newEffect = GameCore.Game.Content.Load<Effect>(_effect);
+          if (effect != null) effect.Dispose();
           effect = newEffect.Clone(GameCore.Game.GraphicsDevice);
           effectName = _effect;
         }
@@ -471,10 +472,12 @@ namespace ObdaRix.Render
             vertexElementSize = VertexPositionColor.SizeInBytes;
             // A new buffer is created on each call, so lines added afterwards need another call to
             // become visible.
+            if (vertexBuffer != null) { vertexBuffer.Dispose(); }
             vertexBuffer = new VertexBuffer(GameCore.Game.GraphicsDevice, vertexElementSize * numVertices, BufferUsage.WriteOnly);
             vertexBuffer.SetData(verts.ToArray());
 
             numIndices = indices.Count;
+            if (indexBuffer != null) { indexBuffer.Dispose(); }
             indexBuffer = new IndexBuffer(GameCore.Game.GraphicsDevice, typeof(int), numIndices, BufferUsage.WriteOnly);
             indexBuffer.SetData(indices.ToArray());
 

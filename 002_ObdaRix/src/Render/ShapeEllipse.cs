@@ -46,12 +46,20 @@ namespace ObdaRix.Render
         verts = new VertexPositionColorTexture[(numSegments + 1)];
         numVertices = verts.Length;
         vertexElementSize = VertexPositionColorTexture.SizeInBytes;
+        if (vertexBuffer != null)
+        {
+          vertexBuffer.Dispose();
+        }
         vertexBuffer = new VertexBuffer(GameCore.Game.GraphicsDevice, vertexElementSize * numVertices, BufferUsage.WriteOnly);
 
         // One extra index repeats the first rim vertex to close the fan; 64 segments give 66
         // indices and 64 triangles.
         indices = new int[(numSegments + 2)];
         numIndices = indices.Length;
+        if (indexBuffer != null)
+        {
+          indexBuffer.Dispose();
+        }
         indexBuffer = new IndexBuffer(GameCore.Game.GraphicsDevice, typeof(int), numIndices, BufferUsage.WriteOnly);
       }
       #endregion

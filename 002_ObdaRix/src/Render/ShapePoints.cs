@@ -55,10 +55,12 @@ namespace ObdaRix.Render
             if (verts == null) Initialize(1);
             numVertices = verts.Count;
             vertexElementSize = VertexPositionColor.SizeInBytes;
+            if (vertexBuffer != null) vertexBuffer.Dispose();
             vertexBuffer = new VertexBuffer(GameCore.Game.GraphicsDevice, vertexElementSize * numVertices, BufferUsage.WriteOnly);
             vertexBuffer.SetData(verts.ToArray());
 
             numIndices = indices.Count;
+            if (indexBuffer != null) indexBuffer.Dispose();
             indexBuffer = new IndexBuffer(GameCore.Game.GraphicsDevice, typeof(int), numIndices, BufferUsage.WriteOnly);
             indexBuffer.SetData(indices.ToArray());
 

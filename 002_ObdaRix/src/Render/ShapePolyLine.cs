@@ -94,6 +94,8 @@ namespace ObdaRix.Render
             vertexElementSize = VertexPositionColor.SizeInBytes;
             // New buffers are allocated on every call, sized to the current counts. Example: a
             // start point and three segments give 4 vertices, which is 64 bytes at 16 bytes each.
+            if (vertexBuffer != null)
+                vertexBuffer.Dispose();
             vertexBuffer = new VertexBuffer(GameCore.Game.GraphicsDevice,
                 vertexElementSize * numVertices, BufferUsage.WriteOnly);
             
@@ -101,6 +103,8 @@ namespace ObdaRix.Render
 
             // Set the line's indices.
             numIndices = indices.Count;
+            if (indexBuffer != null)
+                indexBuffer.Dispose();
             indexBuffer = new IndexBuffer(GameCore.Game.GraphicsDevice,
                 typeof(int), numIndices, BufferUsage.WriteOnly);
             indexBuffer.SetData<int>(indices.ToArray<int>());
