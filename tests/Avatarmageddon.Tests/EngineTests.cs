@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework.Input;
 using ObdaRix;
 using ObdaRix.Fonts;
 using ObdaRix.Input;
+using ObdaRix.Render;
 using ObdaRix.Screen;
 using ObdaRix.Sound;
 using ObdaRix.World;
@@ -223,6 +224,31 @@ namespace Avatarmageddon.Tests
                 Assert.Equal(1, font.SpriteFont.Spacing);
                 Assert.Same(font, GameCore.FontManager.GetFont("fonts/HUDLarge"));
                 Assert.True(font.Height > 0);
+            }
+        }
+
+        [Fact]
+        public void TerrainHeightIsTheCellUnderThePoint()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                // A 64x64 height image, flat but for cell (10, 20), which gets the full MaxHeight.
+                Color[] pixels = new Color[64 * 64];
+                pixels[10 + 20 * 64] = new Color(255, 0, 0);
+                GameCore.Game.Content.Load<Texture2D>("test/heights").SetData(pixels);
+                Terrain.TerrainParams parms = new Terrain.TerrainParams();
+                parms.Reset();
+                parms.TerrainHeightMap = "test/heights";
+                parms.WorldOffset = new Vector3(3, 0, 0);
+                SkyBox sky = new SkyBox();
+                sky.Initialize("test/sky");
+                Terrain terrain = new Terrain();
+                terrain.Initialize(ref parms, sky);
+
+                // Centred on the offset: cell (10, 20) lies at x = 10 - 32 + 3, z = -20 + 32.
+                Assert.Equal(30, terrain.GetTerrainHeight(new Vector3(-18.5f, 0, 11.5f)));
+                Assert.Equal(0, terrain.GetTerrainHeight(new Vector3(-18.5f, 0, -11.5f)));
             }
         }
     }

@@ -138,7 +138,7 @@ namespace ObdaRix.Render
 
 			// GetTerrainHeight undoes exactly this translation and WorldTransform, so the three
 			// must change together.
-			LocalTransform				= Matrix.CreateTranslation(-terrainLength * terrainScale * 0.5f, 0.0f, terrainWidth * terrainScale * 0.5f);
+			LocalTransform				= Matrix.CreateTranslation(-terrainWidth * terrainScale * 0.5f, 0.0f, terrainLength * terrainScale * 0.5f);
 			// WorldOffset is given in grid units and is multiplied by TerrainScale.
 			WorldTransform				= Matrix.CreateTranslation(terrainParams.WorldOffset.X * terrainScale, 
 				                                                   terrainParams.WorldOffset.Y * terrainScale, 
@@ -198,11 +198,12 @@ namespace ObdaRix.Render
 		/// </summary>
 		public float GetTerrainHeight(Vector3 worldPos)
 		{
-			Vector3 terrainWorldOffset	= WorldTransform.Translation + new Vector3(-LocalTransform.Translation.X, 0.0f, LocalTransform.Translation.Z);
-			Vector3 terrainPos			= (worldPos + terrainWorldOffset) / terrainParams.TerrainScale;
+			Vector3 terrainWorldOffset	= WorldTransform.Translation + LocalTransform.Translation;
+			Vector3 terrainPos			= (worldPos - terrainWorldOffset) / terrainParams.TerrainScale;
 
+			// The grid runs along negative Z, so the cell's z is the negated local Z.
 			int x						= (int)MathHelper.Clamp(terrainPos.X, 0.0f, heightData.GetLength(0) - 1);
-			int z						= (int)MathHelper.Clamp(terrainPos.Z, 0.0f, heightData.GetLength(1) - 1);
+			int z						= (int)MathHelper.Clamp(-terrainPos.Z, 0.0f, heightData.GetLength(1) - 1);
 
 			return heightData[x, z];
 		}

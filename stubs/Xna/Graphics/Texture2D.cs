@@ -40,5 +40,15 @@ namespace Microsoft.Xna.Framework.Graphics
             int count = Math.Min(target.Length, pixels.Length);
             pixels.AsSpan(0, count).CopyTo(target);
         }
+
+        /// <summary>
+        /// Copies data into the pixels, row by row, as far as either reaches.
+        /// </summary>
+        public void SetData<T>(T[] data) where T : struct
+        {
+            ReadOnlySpan<byte> source = MemoryMarshal.AsBytes(new ReadOnlySpan<T>(data));
+            int count = Math.Min(source.Length, pixels.Length);
+            source.Slice(0, count).CopyTo(pixels);
+        }
     }
 }
