@@ -7,6 +7,7 @@ using ObdaRix.Input;
 using ObdaRix.Render;
 using ObdaRix.Screen;
 using ObdaRix.Sound;
+using ObdaRix.View;
 using ObdaRix.World;
 using Xunit;
 
@@ -228,7 +229,7 @@ namespace Avatarmageddon.Tests
         }
 
         [Fact]
-        public void TerrainHeightIsTheCellUnderThePoint()
+        public void TerrainHeightIsTheCellUnderThePointAndTheReflectionClipPlaneLiesAtTheWater()
         {
             using (Play play = new Play())
             {
@@ -249,6 +250,21 @@ namespace Avatarmageddon.Tests
                 // Centred on the offset: cell (10, 20) lies at x = 10 - 32 + 3, z = -20 + 32.
                 Assert.Equal(30, terrain.GetTerrainHeight(new Vector3(-18.5f, 0, 11.5f)));
                 Assert.Equal(0, terrain.GetTerrainHeight(new Vector3(-18.5f, 0, -11.5f)));
+
+                // A level camera at 12 over water at 5 is mirrored to a level camera at -2 looking
+                // the same way; in its clip space the plane passes through 4.5 and keeps what is above.
+                Camera camera = new FreeCamera(Camera.ViewportLocation.FullScreen, new Vector3(0, 12, 0), Vector3.Up, Vector3.Forward);
+                terrain.Draw(camera);
+                Plane plane = GameCore.Game.GraphicsDevice.ClipPlanes[0].Plane;
+                Matrix mirrored = Matrix.CreateLookAt(new Vector3(0, -2, 0), new Vector3(0, -2, -1), Vector3.Up) * camera.Projection;
+                float Side(float y)
+                {
+                    Vector4 clip = Vector4.Transform(new Vector4(new Vector3(0, y, -10), 1), mirrored);
+                    return Vector3.Dot(plane.Normal, new Vector3(clip.X, clip.Y, clip.Z)) + plane.D * clip.W;
+                }
+                Assert.Equal(0, Side(4.5f), 2);
+                Assert.True(Side(8) > 0);
+                Assert.True(Side(1) < 0);
             }
         }
     }

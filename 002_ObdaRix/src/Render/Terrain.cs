@@ -380,7 +380,7 @@ namespace ObdaRix.Render
 				DrawReflectionMap(camera);
 			}
 
-			DrawTerrain(camera);
+			DrawTerrain(camera, camera.View);
 
 			if (terrainParams.Water)
 			{
@@ -397,7 +397,7 @@ namespace ObdaRix.Render
 			lookUpVec.Y									= -camera.Position.Y + terrainParams.WaterHeight * 2;
 
 			Vector3 camTarget							= camera.Position + camera.Forward;
-			Vector3 camDirection						= camera.Position - camera.Forward;
+			Vector3 camDirection						= camera.Position + camera.Forward;
 			camDirection.Y								= -camTarget.Y + terrainParams.WaterHeight * 2;
 
 			// Up is taken perpendicular to the camera's right vector and the mirrored view
@@ -406,7 +406,7 @@ namespace ObdaRix.Render
 			reflectionViewMatrix							= Matrix.CreateLookAt(lookUpVec, camDirection, relfCamUp);
 		}
 
-		private void DrawTerrain(View.Camera camera)
+		private void DrawTerrain(View.Camera camera, Matrix view)
 		{
 			GraphicsDevice device						= GameCore.Game.GraphicsDevice;
 
@@ -416,7 +416,7 @@ namespace ObdaRix.Render
 			effect.Parameters["xTexture2"].SetValue(terrain2);
 			effect.Parameters["xTexture3"].SetValue(terrain3);
 			effect.Parameters["xWorld"].SetValue(FullTransform);
-			effect.Parameters["xView"].SetValue(camera.View);
+			effect.Parameters["xView"].SetValue(view);
 			effect.Parameters["xProjection"].SetValue(camera.Projection);
 			effect.Parameters["xEnableLighting"].SetValue(true);
 			effect.Parameters["xAmbient"].SetValue(terrainParams.AmbientLight);
@@ -530,7 +530,7 @@ namespace ObdaRix.Render
 			// read as black.
 			device.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Color.Black, 1, 0);
 
-			DrawTerrain(camera);
+			DrawTerrain(camera, camera.View);
 
 			// The back buffer must be restored before GetTexture, or the render target's contents
 			// are not available as a texture.
@@ -544,14 +544,14 @@ namespace ObdaRix.Render
 			GraphicsDevice device						= GameCore.Game.GraphicsDevice;
 
 			// Keeps geometry above the water minus a 0.5 margin.
-			Plane reflectionPlane						= CreatePlane(terrainParams.WaterHeight - 0.5f, new Vector3(0, -1, 0), camera.View, reflectionViewMatrix, true);
+			Plane reflectionPlane						= CreatePlane(terrainParams.WaterHeight - 0.5f, new Vector3(0, -1, 0), reflectionViewMatrix, camera.Projection, true);
 
 			device.ClipPlanes[0].Plane		= reflectionPlane;
 			device.ClipPlanes[0].IsEnabled	= true;
 			device.SetRenderTarget(0, reflectionRenderTarget);
 			device.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Color.Black, 1, 0);
 
-			DrawTerrain(camera);
+			DrawTerrain(camera, reflectionViewMatrix);
 			// Draws the sky into the reflection, so skybox must be non-null whenever Water is set.
 			skybox.Draw(camera);
 
