@@ -153,9 +153,13 @@ namespace ObdaRix.Render
 				GraphicsDevice device		= GameCore.Game.GraphicsDevice;
 				PresentationParameters pp	= device.PresentationParameters;
 
+				if (refractionRenderTarget != null) refractionRenderTarget.Dispose();
+				if (reflectionRenderTarget != null) reflectionRenderTarget.Dispose();
 				refractionRenderTarget		= new RenderTarget2D(device, pp.BackBufferWidth, pp.BackBufferHeight, 1, device.DisplayMode.Format, pp.MultiSampleType, pp.MultiSampleQuality);
 				reflectionRenderTarget		= new RenderTarget2D(device, pp.BackBufferWidth, pp.BackBufferHeight, 1, device.DisplayMode.Format, pp.MultiSampleType, pp.MultiSampleQuality);
 
+				if (terrainVertexDeclaration != null) terrainVertexDeclaration.Dispose();
+				if (waterVertexDeclaration != null) waterVertexDeclaration.Dispose();
 				terrainVertexDeclaration	= new VertexDeclaration(device, VertexMultitextured.VertexElements);
 				waterVertexDeclaration		= new VertexDeclaration(device, VertexPositionTexture.VertexElements);
 
@@ -169,9 +173,12 @@ namespace ObdaRix.Render
 
 				waterVertices				= new VertexPositionTexture[6];
 
+				if (terrainVertexBuffer != null) terrainVertexBuffer.Dispose();
+				if (terrainIndexBuffer != null) terrainIndexBuffer.Dispose();
 				terrainVertexBuffer			= new VertexBuffer(device, terrainVertices.Length * VertexMultitextured.SizeInBytes, BufferUsage.WriteOnly);
 				terrainIndexBuffer			= new IndexBuffer(device, typeof(int), terrainIndices.Length, BufferUsage.WriteOnly);
 
+				if (waterVertexBuffer != null) waterVertexBuffer.Dispose();
 				waterVertexBuffer			= new VertexBuffer(device, waterVertices.Length * VertexPositionTexture.SizeInBytes, BufferUsage.WriteOnly);
 			}
 
@@ -356,14 +363,14 @@ namespace ObdaRix.Render
 		{
 			float waterHeight					= terrainParams.WaterHeight;
 
-			// A two-triangle quad covering the grid in grid units; TerrainScale is not applied
-			// here. Texture coordinates run 0..1 across it.
+			// A two-triangle quad covering the grid, scaled by TerrainScale like the terrain.
+			// Texture coordinates run 0..1 across it.
 			waterVertices[0]			= new VertexPositionTexture(new Vector3(0, waterHeight, 0),				new Vector2(0, 1));
-			waterVertices[2]			= new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, -terrainLength),	new Vector2(1, 0));
-			waterVertices[1]			= new VertexPositionTexture(new Vector3(0, waterHeight, -terrainLength),				new Vector2(0, 0));
+			waterVertices[2]			= new VertexPositionTexture(new Vector3(Width, waterHeight, -Length),	new Vector2(1, 0));
+			waterVertices[1]			= new VertexPositionTexture(new Vector3(0, waterHeight, -Length),				new Vector2(0, 0));
 			waterVertices[3]			= new VertexPositionTexture(new Vector3(0, waterHeight, 0),				new Vector2(0, 1));
-			waterVertices[5]			= new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, 0),	new Vector2(1, 1));
-			waterVertices[4]			= new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, -terrainLength),	new Vector2(1, 0));
+			waterVertices[5]			= new VertexPositionTexture(new Vector3(Width, waterHeight, 0),	new Vector2(1, 1));
+			waterVertices[4]			= new VertexPositionTexture(new Vector3(Width, waterHeight, -Length),	new Vector2(1, 0));
 
 			waterVertexBuffer.SetData(waterVertices);
 
