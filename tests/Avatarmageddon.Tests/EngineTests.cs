@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -265,6 +266,35 @@ namespace Avatarmageddon.Tests
                 Assert.Equal(0, Side(4.5f), 2);
                 Assert.True(Side(8) > 0);
                 Assert.True(Side(1) < 0);
+            }
+        }
+
+        private class ThreePasses : IPostEffect
+        {
+            public List<Texture2D> Samples = new List<Texture2D>();
+            public string Technique { get { return "A"; } }
+            public string Technique2 { get { return "B"; } }
+            public string Technique3 { get { return "C"; } }
+
+            public void SetEffectParams(Effect effect, Texture2D sampleFromTexture, ResolveTexture2D originalImage, string currentTechnique)
+            {
+                Samples.Add(sampleFromTexture);
+            }
+        }
+
+        [Fact]
+        public void AMiddlePostEffectPassDrawsIntoATargetOtherThanTheOneItReads()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                ThreePasses passes = new ThreePasses();
+                GameCore.RenderManager.PostEffects.AddEffect("passes", passes);
+                GameCore.RenderManager.PostEffects.Draw();
+
+                // Pass B reads what A drew, and C reads what B drew.
+                Assert.Equal(3, passes.Samples.Count);
+                Assert.NotSame(passes.Samples[1], passes.Samples[2]);
             }
         }
     }

@@ -25,6 +25,7 @@ namespace ObdaRix.Render
         private VertexDeclaration vertexDeclaration;
         private VertexPositionTexture[] vertices;
         private RenderTarget2D renderTarget;
+        private RenderTarget2D renderTarget2;
         private ResolveTexture2D resolveTexture;
         private Effect effect;
 
@@ -47,6 +48,9 @@ namespace ObdaRix.Render
             vertices[3] = new VertexPositionTexture(new Vector3(1, -1, 0), new Vector2(1, 1));
 
             renderTarget = new RenderTarget2D(graphicsDevice,
+                pp.BackBufferWidth, pp.BackBufferHeight, 1,
+                graphicsDevice.DisplayMode.Format, pp.MultiSampleType, pp.MultiSampleQuality);
+            renderTarget2 = new RenderTarget2D(graphicsDevice,
                 pp.BackBufferWidth, pp.BackBufferHeight, 1,
                 graphicsDevice.DisplayMode.Format, pp.MultiSampleType, pp.MultiSampleQuality);
 
@@ -80,18 +84,19 @@ namespace ObdaRix.Render
                 if (n == 0)
                 {
                     // Only the first node samples the resolved scene. Each later node reads the
-                    // previous node's output from renderTarget.
+                    // previous node's output: even nodes draw into renderTarget, odd ones into
+                    // renderTarget2.
                     device.ResolveBackBuffer(resolveTexture, 0);
                     sampleTexture = resolveTexture;
                 }
                 else
                 {
-                    sampleTexture = renderTarget.GetTexture();
+                    sampleTexture = (n % 2 == 1 ? renderTarget : renderTarget2).GetTexture();
                 }
 
                 // The last node draws straight to the back buffer, and every earlier node draws
-                // into the shared renderTarget.
-                device.SetRenderTarget(0, n == postEffects.Count - 1 ? null : renderTarget);
+                // into the target the node before it did not draw into.
+                device.SetRenderTarget(0, n == postEffects.Count - 1 ? null : (n % 2 == 0 ? renderTarget : renderTarget2));
 
                 device.VertexDeclaration = vertexDeclaration;
 
