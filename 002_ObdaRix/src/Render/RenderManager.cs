@@ -660,6 +660,7 @@ namespace ObdaRix.Render
 
             // Reset the graphics device
             device.SetRenderTarget(0, null);
+            renderTexture2D.Dispose();
 
             // Get the new cube texture
             return target.GetTexture();
