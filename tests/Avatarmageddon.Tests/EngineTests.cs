@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using ObdaRix;
@@ -295,6 +296,34 @@ namespace Avatarmageddon.Tests
                 // Pass B reads what A drew, and C reads what B drew.
                 Assert.Equal(3, passes.Samples.Count);
                 Assert.NotSame(passes.Samples[1], passes.Samples[2]);
+            }
+        }
+
+        [Fact]
+        public void AnAvatarPunchHandsBackToIdleSoALaterPunchPlaysAgain()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                CustomAvatar avatar = new CustomAvatar();
+                avatar.Initialize(PlayerIndex.One);
+                void Run(int frames)
+                {
+                    for (int i = 0; i < frames; i++)
+                    {
+                        play.Step();
+                        avatar.Update();
+                    }
+                }
+                Run(2);
+                avatar.PlayAnimation(AvatarAnimationName.Punch);
+                Run(60);
+
+                // The 0.5 s punch is over, so a new one starts; 0.2 s in it pushes the right collar
+                // (bone 16) 0.2 forward.
+                avatar.PlayAnimation(AvatarAnimationName.Punch);
+                Run(12);
+                Assert.True(avatar.GetBoneLocalPosition((AvatarBone)16).Z < -0.1f);
             }
         }
     }

@@ -459,7 +459,8 @@ namespace ObdaRix.Render
 
                     // One blend length before the end an idle is queued, and it takes over once
                     // its blend completes.
-                    if (customAnimations[animIdx].CurrentPosition >= (customAnimations[animIdx].Length - BLEND_IN_TIME))
+                    if ((customAnimations[animIdx].CurrentPosition >= (customAnimations[animIdx].Length - BLEND_IN_TIME))
+                         && (nextAnimation == null))
                     {
                         // Hacky Loop-Back to idle:
                         PlayRandomIdle();
