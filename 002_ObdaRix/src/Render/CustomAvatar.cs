@@ -154,11 +154,11 @@ namespace ObdaRix.Render
 
         /// <summary>
         /// Gives every pooled animation params back and restores the default lighting. The renderer
-        /// is only dropped here, and LoadAvatar rebuilds it on the next Update.
+        /// is disposed here, and LoadAvatar rebuilds it on the next Update.
         /// </summary>
         public override void OnReset()
         {
-            avatarRenderer = null;
+            UnloadAvatar();
             avatarDescription = null;
             if (currentAnimation != null)
             { 
