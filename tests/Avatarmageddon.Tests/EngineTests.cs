@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using ObdaRix;
@@ -284,6 +286,103 @@ namespace Avatarmageddon.Tests
                     boxes.AddInstance(ref world);
                 boxes.Initialize(null, Vector3.One, 2);
                 Assert.Equal(0, boxes.AddInstance(ref world));
+            }
+        }
+
+        [Fact]
+        public void TerrainHeightIsTheCellUnderThePointAndTheReflectionClipPlaneLiesAtTheWater()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                // A 64x64 height image, flat but for cell (10, 20), which gets the full MaxHeight.
+                Color[] pixels = new Color[64 * 64];
+                pixels[10 + 20 * 64] = new Color(255, 0, 0);
+                GameCore.Game.Content.Load<Texture2D>("test/heights").SetData(pixels);
+                Terrain.TerrainParams parms = new Terrain.TerrainParams();
+                parms.Reset();
+                parms.TerrainHeightMap = "test/heights";
+                parms.WorldOffset = new Vector3(3, 0, 0);
+                SkyBox sky = new SkyBox();
+                sky.Initialize("test/sky");
+                Terrain terrain = new Terrain();
+                terrain.Initialize(ref parms, sky);
+
+                // Centred on the offset: cell (10, 20) lies at x = 10 - 32 + 3, z = -20 + 32.
+                Assert.Equal(30, terrain.GetTerrainHeight(new Vector3(-18.5f, 0, 11.5f)));
+                Assert.Equal(0, terrain.GetTerrainHeight(new Vector3(-18.5f, 0, -11.5f)));
+
+                // A level camera at 12 over water at 5 is mirrored to a level camera at -2 looking
+                // the same way; in its clip space the plane passes through 4.5 and keeps what is above.
+                Camera camera = new FreeCamera(Camera.ViewportLocation.FullScreen, new Vector3(0, 12, 0), Vector3.Up, Vector3.Forward);
+                terrain.Draw(camera);
+                Plane plane = GameCore.Game.GraphicsDevice.ClipPlanes[0].Plane;
+                Matrix mirrored = Matrix.CreateLookAt(new Vector3(0, -2, 0), new Vector3(0, -2, -1), Vector3.Up) * camera.Projection;
+                float Side(float y)
+                {
+                    Vector4 clip = Vector4.Transform(new Vector4(new Vector3(0, y, -10), 1), mirrored);
+                    return Vector3.Dot(plane.Normal, new Vector3(clip.X, clip.Y, clip.Z)) + plane.D * clip.W;
+                }
+                Assert.Equal(0, Side(4.5f), 2);
+                Assert.True(Side(8) > 0);
+                Assert.True(Side(1) < 0);
+            }
+        }
+
+        private class ThreePasses : IPostEffect
+        {
+            public List<Texture2D> Samples = new List<Texture2D>();
+            public string Technique { get { return "A"; } }
+            public string Technique2 { get { return "B"; } }
+            public string Technique3 { get { return "C"; } }
+
+            public void SetEffectParams(Effect effect, Texture2D sampleFromTexture, ResolveTexture2D originalImage, string currentTechnique)
+            {
+                Samples.Add(sampleFromTexture);
+            }
+        }
+
+        [Fact]
+        public void AMiddlePostEffectPassDrawsIntoATargetOtherThanTheOneItReads()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                ThreePasses passes = new ThreePasses();
+                GameCore.RenderManager.PostEffects.AddEffect("passes", passes);
+                GameCore.RenderManager.PostEffects.Draw();
+
+                // Pass B reads what A drew, and C reads what B drew.
+                Assert.Equal(3, passes.Samples.Count);
+                Assert.NotSame(passes.Samples[1], passes.Samples[2]);
+            }
+        }
+
+        [Fact]
+        public void AnAvatarPunchHandsBackToIdleSoALaterPunchPlaysAgain()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                CustomAvatar avatar = new CustomAvatar();
+                avatar.Initialize(PlayerIndex.One);
+                void Run(int frames)
+                {
+                    for (int i = 0; i < frames; i++)
+                    {
+                        play.Step();
+                        avatar.Update();
+                    }
+                }
+                Run(2);
+                avatar.PlayAnimation(AvatarAnimationName.Punch);
+                Run(60);
+
+                // The 0.5 s punch is over, so a new one starts; 0.2 s in it pushes the right collar
+                // (bone 16) 0.2 forward.
+                avatar.PlayAnimation(AvatarAnimationName.Punch);
+                Run(12);
+                Assert.True(avatar.GetBoneLocalPosition((AvatarBone)16).Z < -0.1f);
             }
         }
     }

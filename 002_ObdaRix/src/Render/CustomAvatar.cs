@@ -154,11 +154,11 @@ namespace ObdaRix.Render
 
         /// <summary>
         /// Gives every pooled animation params back and restores the default lighting. The renderer
-        /// is only dropped here, and LoadAvatar rebuilds it on the next Update.
+        /// is disposed here, and LoadAvatar rebuilds it on the next Update.
         /// </summary>
         public override void OnReset()
         {
-            avatarRenderer = null;
+            UnloadAvatar();
             avatarDescription = null;
             if (currentAnimation != null)
             { 
@@ -459,7 +459,8 @@ namespace ObdaRix.Render
 
                     // One blend length before the end an idle is queued, and it takes over once
                     // its blend completes.
-                    if (customAnimations[animIdx].CurrentPosition >= (customAnimations[animIdx].Length - BLEND_IN_TIME))
+                    if ((customAnimations[animIdx].CurrentPosition >= (customAnimations[animIdx].Length - BLEND_IN_TIME))
+                         && (nextAnimation == null))
                     {
                         // Hacky Loop-Back to idle:
                         PlayRandomIdle();

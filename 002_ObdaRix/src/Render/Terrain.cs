@@ -138,7 +138,7 @@ namespace ObdaRix.Render
 
 			// GetTerrainHeight undoes exactly this translation and WorldTransform, so the three
 			// must change together.
-			LocalTransform				= Matrix.CreateTranslation(-terrainLength * terrainScale * 0.5f, 0.0f, terrainWidth * terrainScale * 0.5f);
+			LocalTransform				= Matrix.CreateTranslation(-terrainWidth * terrainScale * 0.5f, 0.0f, terrainLength * terrainScale * 0.5f);
 			// WorldOffset is given in grid units and is multiplied by TerrainScale.
 			WorldTransform				= Matrix.CreateTranslation(terrainParams.WorldOffset.X * terrainScale, 
 				                                                   terrainParams.WorldOffset.Y * terrainScale, 
@@ -153,9 +153,13 @@ namespace ObdaRix.Render
 				GraphicsDevice device		= GameCore.Game.GraphicsDevice;
 				PresentationParameters pp	= device.PresentationParameters;
 
+				if (refractionRenderTarget != null) refractionRenderTarget.Dispose();
+				if (reflectionRenderTarget != null) reflectionRenderTarget.Dispose();
 				refractionRenderTarget		= new RenderTarget2D(device, pp.BackBufferWidth, pp.BackBufferHeight, 1, device.DisplayMode.Format, pp.MultiSampleType, pp.MultiSampleQuality);
 				reflectionRenderTarget		= new RenderTarget2D(device, pp.BackBufferWidth, pp.BackBufferHeight, 1, device.DisplayMode.Format, pp.MultiSampleType, pp.MultiSampleQuality);
 
+				if (terrainVertexDeclaration != null) terrainVertexDeclaration.Dispose();
+				if (waterVertexDeclaration != null) waterVertexDeclaration.Dispose();
 				terrainVertexDeclaration	= new VertexDeclaration(device, VertexMultitextured.VertexElements);
 				waterVertexDeclaration		= new VertexDeclaration(device, VertexPositionTexture.VertexElements);
 
@@ -169,9 +173,12 @@ namespace ObdaRix.Render
 
 				waterVertices				= new VertexPositionTexture[6];
 
+				if (terrainVertexBuffer != null) terrainVertexBuffer.Dispose();
+				if (terrainIndexBuffer != null) terrainIndexBuffer.Dispose();
 				terrainVertexBuffer			= new VertexBuffer(device, terrainVertices.Length * VertexMultitextured.SizeInBytes, BufferUsage.WriteOnly);
 				terrainIndexBuffer			= new IndexBuffer(device, typeof(int), terrainIndices.Length, BufferUsage.WriteOnly);
 
+				if (waterVertexBuffer != null) waterVertexBuffer.Dispose();
 				waterVertexBuffer			= new VertexBuffer(device, waterVertices.Length * VertexPositionTexture.SizeInBytes, BufferUsage.WriteOnly);
 			}
 
@@ -198,11 +205,12 @@ namespace ObdaRix.Render
 		/// </summary>
 		public float GetTerrainHeight(Vector3 worldPos)
 		{
-			Vector3 terrainWorldOffset	= WorldTransform.Translation + new Vector3(-LocalTransform.Translation.X, 0.0f, LocalTransform.Translation.Z);
-			Vector3 terrainPos			= (worldPos + terrainWorldOffset) / terrainParams.TerrainScale;
+			Vector3 terrainWorldOffset	= WorldTransform.Translation + LocalTransform.Translation;
+			Vector3 terrainPos			= (worldPos - terrainWorldOffset) / terrainParams.TerrainScale;
 
+			// The grid runs along negative Z, so the cell's z is the negated local Z.
 			int x						= (int)MathHelper.Clamp(terrainPos.X, 0.0f, heightData.GetLength(0) - 1);
-			int z						= (int)MathHelper.Clamp(terrainPos.Z, 0.0f, heightData.GetLength(1) - 1);
+			int z						= (int)MathHelper.Clamp(-terrainPos.Z, 0.0f, heightData.GetLength(1) - 1);
 
 			return heightData[x, z];
 		}
@@ -355,14 +363,14 @@ namespace ObdaRix.Render
 		{
 			float waterHeight					= terrainParams.WaterHeight;
 
-			// A two-triangle quad covering the grid in grid units; TerrainScale is not applied
-			// here. Texture coordinates run 0..1 across it.
+			// A two-triangle quad covering the grid, scaled by TerrainScale like the terrain.
+			// Texture coordinates run 0..1 across it.
 			waterVertices[0]			= new VertexPositionTexture(new Vector3(0, waterHeight, 0),				new Vector2(0, 1));
-			waterVertices[2]			= new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, -terrainLength),	new Vector2(1, 0));
-			waterVertices[1]			= new VertexPositionTexture(new Vector3(0, waterHeight, -terrainLength),				new Vector2(0, 0));
+			waterVertices[2]			= new VertexPositionTexture(new Vector3(Width, waterHeight, -Length),	new Vector2(1, 0));
+			waterVertices[1]			= new VertexPositionTexture(new Vector3(0, waterHeight, -Length),				new Vector2(0, 0));
 			waterVertices[3]			= new VertexPositionTexture(new Vector3(0, waterHeight, 0),				new Vector2(0, 1));
-			waterVertices[5]			= new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, 0),	new Vector2(1, 1));
-			waterVertices[4]			= new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, -terrainLength),	new Vector2(1, 0));
+			waterVertices[5]			= new VertexPositionTexture(new Vector3(Width, waterHeight, 0),	new Vector2(1, 1));
+			waterVertices[4]			= new VertexPositionTexture(new Vector3(Width, waterHeight, -Length),	new Vector2(1, 0));
 
 			waterVertexBuffer.SetData(waterVertices);
 
@@ -379,7 +387,7 @@ namespace ObdaRix.Render
 				DrawReflectionMap(camera);
 			}
 
-			DrawTerrain(camera);
+			DrawTerrain(camera, camera.View);
 
 			if (terrainParams.Water)
 			{
@@ -396,7 +404,7 @@ namespace ObdaRix.Render
 			lookUpVec.Y									= -camera.Position.Y + terrainParams.WaterHeight * 2;
 
 			Vector3 camTarget							= camera.Position + camera.Forward;
-			Vector3 camDirection						= camera.Position - camera.Forward;
+			Vector3 camDirection						= camera.Position + camera.Forward;
 			camDirection.Y								= -camTarget.Y + terrainParams.WaterHeight * 2;
 
 			// Up is taken perpendicular to the camera's right vector and the mirrored view
@@ -405,7 +413,7 @@ namespace ObdaRix.Render
 			reflectionViewMatrix							= Matrix.CreateLookAt(lookUpVec, camDirection, relfCamUp);
 		}
 
-		private void DrawTerrain(View.Camera camera)
+		private void DrawTerrain(View.Camera camera, Matrix view)
 		{
 			GraphicsDevice device						= GameCore.Game.GraphicsDevice;
 
@@ -415,7 +423,7 @@ namespace ObdaRix.Render
 			effect.Parameters["xTexture2"].SetValue(terrain2);
 			effect.Parameters["xTexture3"].SetValue(terrain3);
 			effect.Parameters["xWorld"].SetValue(FullTransform);
-			effect.Parameters["xView"].SetValue(camera.View);
+			effect.Parameters["xView"].SetValue(view);
 			effect.Parameters["xProjection"].SetValue(camera.Projection);
 			effect.Parameters["xEnableLighting"].SetValue(true);
 			effect.Parameters["xAmbient"].SetValue(terrainParams.AmbientLight);
@@ -529,7 +537,7 @@ namespace ObdaRix.Render
 			// read as black.
 			device.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Color.Black, 1, 0);
 
-			DrawTerrain(camera);
+			DrawTerrain(camera, camera.View);
 
 			// The back buffer must be restored before GetTexture, or the render target's contents
 			// are not available as a texture.
@@ -543,14 +551,14 @@ namespace ObdaRix.Render
 			GraphicsDevice device						= GameCore.Game.GraphicsDevice;
 
 			// Keeps geometry above the water minus a 0.5 margin.
-			Plane reflectionPlane						= CreatePlane(terrainParams.WaterHeight - 0.5f, new Vector3(0, -1, 0), camera.View, reflectionViewMatrix, true);
+			Plane reflectionPlane						= CreatePlane(terrainParams.WaterHeight - 0.5f, new Vector3(0, -1, 0), reflectionViewMatrix, camera.Projection, true);
 
 			device.ClipPlanes[0].Plane		= reflectionPlane;
 			device.ClipPlanes[0].IsEnabled	= true;
 			device.SetRenderTarget(0, reflectionRenderTarget);
 			device.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Color.Black, 1, 0);
 
-			DrawTerrain(camera);
+			DrawTerrain(camera, reflectionViewMatrix);
 			// Draws the sky into the reflection, so skybox must be non-null whenever Water is set.
 			skybox.Draw(camera);
 
