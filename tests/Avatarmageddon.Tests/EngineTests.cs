@@ -1,10 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using ObdaRix;
+using ObdaRix_Data;
 using ObdaRix.Fonts;
+using ObdaRix.Helper;
 using ObdaRix.Input;
 using ObdaRix.Render;
 using ObdaRix.Screen;
@@ -48,6 +52,15 @@ namespace Avatarmageddon.Tests
             public override void OnCollision(CollisionInfo info)
             {
                 HitBy = info.collidingObject;
+            }
+        }
+
+        private class TiledScreen : GameScreen
+        {
+            public override void Draw(GameTime gameTime)
+            {
+                Rectangle area = new Rectangle(100, 50, 100, 64);
+                Utils.DrawTiledTexture(GameCore.ScreenManager.SpriteBatch, GameCore.Game.Content.Load<Texture2D>("images/black"), ref area, Color.White, 0);
             }
         }
 
@@ -227,6 +240,92 @@ namespace Avatarmageddon.Tests
                 Assert.Equal(1, font.SpriteFont.Spacing);
                 Assert.Same(font, GameCore.FontManager.GetFont("fonts/HUDLarge"));
                 Assert.True(font.Height > 0);
+
+                // A plain sprite font with no definition file is loaded as it is.
+                Assert.Equal(0, GameCore.FontManager.GetFont("fonts/debuglarge").SpriteFont.Spacing);
+            }
+        }
+
+        [Fact]
+        public void ATiledTextureFillsItsRectangleWhereverItIs()
+        {
+            using (Play play = new Play())
+            using (Frames frames = new Frames())
+            {
+                play.Step();
+                GameCore.ScreenManager.AddScreen(new TiledScreen());
+                play.Seconds(0.3f);
+                Assert.Contains("images/black at 100,50 size 64x64", frames.Last);
+                Assert.Contains("images/black at 164,50 size 36x64", frames.Last);
+            }
+        }
+
+        [Fact]
+        public void ObjectsTakeANodeInTheWorldOutliveTheirEffectAndGoWithAClearedWorld()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                Ball ball = new Ball();
+                ball.Place(new Vector3(0, 0, -5), 1);
+                GameCore.WorldManager.AddWorldObject(ball);
+                play.Step();
+                RenderNode node = new RenderNode();
+                ball.SetRenderNode(node);
+                Assert.NotNull(node.Parent);
+
+                // A flash ends as the world pauses, and the world is cleared before the emitter
+                // goes, also of an object still waiting to be added.
+                ParticleEmitter emitter = GameCore.PoolManager.Get<ParticleEmitter>();
+                emitter.Initialize("particles/MuzzleFlash", true, ball);
+                GameCore.WorldManager.AddWorldObject(emitter);
+                for (int i = 0; i < 600 && !emitter.RenderNode.ReadyToDestroy; i++)
+                    play.Step();
+                GameCore.WorldManager.IsCurrentWorldActive = false;
+                play.Step();
+                Ball late = new Ball();
+                late.Place(Vector3.Zero, 1);
+                GameCore.WorldManager.AddWorldObject(late);
+                GameCore.WorldManager.ClearWorld();
+                GameCore.WorldManager.IsCurrentWorldActive = true;
+                play.Step();
+                Assert.Empty(GameCore.WorldManager.GetActiveObjects());
+            }
+        }
+
+        [Fact]
+        public void SavedDataGoesIntoANewDataFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "avatarmageddon-tests", Guid.NewGuid().ToString("N"));
+            string current = Directory.GetCurrentDirectory();
+            Directory.CreateDirectory(folder);
+            Directory.SetCurrentDirectory(folder);
+            try
+            {
+                DataSerializer.SaveData("font.xml", new FontDefinition());
+                Assert.True(File.Exists(Path.Combine(folder, "Data", "font.xml")));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(current);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private class OpenSphere : ShapeSphere
+        {
+            public VertexPositionNormalTexture[] Verts { get { return verts; } }
+        }
+
+        [Fact]
+        public void ASpheresNormalsPointOutOfItsCentre()
+        {
+            using (Play play = new Play())
+            {
+                play.Step();
+                OpenSphere sphere = new OpenSphere();
+                sphere.Initialize(2, 4);
+                Assert.All(sphere.Verts, vertex => Assert.Equal(0, (vertex.Normal - vertex.Position / 2).Length(), 3));
             }
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using ObdaRix;
@@ -136,6 +137,31 @@ namespace Avatarmageddon.Tests
                 }
                 finally
                 {
+                    Play.Release();
+                }
+            }
+        }
+
+        [Fact]
+        public void TheErrorBoxWaitsForTheGuideToClose()
+        {
+            using (Frames frames = new Frames())
+            {
+                try
+                {
+                    Play.Release();
+                    Guide.SimulateVisible = true;
+                    Task run = Task.Run(() => GameCore.Run<FailingGame>(new GameCoreParams(), new GraphicsInfo()));
+                    Thread.Sleep(300);
+                    Assert.DoesNotContain("[Unexpected Error]", frames.All);
+
+                    Guide.SimulateVisible = false;
+                    Assert.True(SpinWait.SpinUntil(() => frames.All.Contains("[Unexpected Error]"), TimeSpan.FromSeconds(5)));
+                    TapUntil(Buttons.A, () => run.IsCompleted);
+                }
+                finally
+                {
+                    Guide.SimulateVisible = false;
                     Play.Release();
                 }
             }

@@ -1,4 +1,4 @@
-// Stand-in for the XNA Framework 3.1 (the game's host): the system dialogs; never visible, and the game runs as a trial.
+// Stand-in for the XNA Framework 3.1 (the game's host): the system dialogs; visible only when a test says so, and the game runs as a trial.
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.Storage;
@@ -24,6 +24,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// </summary>
         public static bool SimulateNoStorageDevice { get; set; }
 
+        /// <summary>
+        /// Test hook: what IsVisible returns; false unless a test sets it true.
+        /// </summary>
+        public static bool SimulateVisible { get; set; }
+
         public static bool IsTrialMode
         {
             get { return SimulateTrialMode; }
@@ -31,7 +36,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public static bool IsVisible
         {
-            get { return false; }
+            get { return SimulateVisible; }
         }
 
         public static IAsyncResult BeginShowMessageBox(PlayerIndex player, string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
