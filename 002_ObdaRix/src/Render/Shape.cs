@@ -282,6 +282,7 @@ namespace ObdaRix.Render
                 verts = new VertexPositionNormalTexture[NUM_VERTICES];
 
                 vertexElementSize = VertexPositionNormalTexture.SizeInBytes;
+                if (vertexBuffer != null) { vertexBuffer.Dispose(); }
                 vertexBuffer = new VertexBuffer(GameCore.Game.GraphicsDevice, vertexElementSize * NUM_VERTICES, BufferUsage.WriteOnly);
 
                 // Index storage exists only when NUM_INDICES is positive; Draw makes the same test
@@ -289,6 +290,7 @@ namespace ObdaRix.Render
                 if (NUM_INDICES > 0)
                 {
                     indices = new int[NUM_INDICES];
+                    if (indexBuffer != null) { indexBuffer.Dispose(); }
                     indexBuffer = new IndexBuffer(GameCore.Game.GraphicsDevice, typeof(int), NUM_INDICES, BufferUsage.WriteOnly);
                 }
             }
@@ -324,6 +326,7 @@ namespace ObdaRix.Render
                 if (effectName == null || effectName != _effect)
                 {
                     Effect loadedEffect = GameCore.Game.Content.Load<Effect>(_effect);
+                    if (effect != null) { effect.Dispose(); }
                     effect = loadedEffect.Clone(GameCore.Game.GraphicsDevice);
                     effectName = _effect;
                 }
@@ -537,11 +540,13 @@ namespace ObdaRix.Render
                 verts = new VertexPositionColorTexture[numSegments * 2];
                 numVertices = verts.Length;
                 vertexElementSize = VertexPositionColorTexture.SizeInBytes;
+                if (vertexBuffer != null) { vertexBuffer.Dispose(); }
                 vertexBuffer = new VertexBuffer(GameCore.Game.GraphicsDevice, vertexElementSize * numVertices, BufferUsage.WriteOnly);
 
                 // we start and end with zero at the top of the ellipse
                 indices = new int[numSegments * 2 + 2];
                 numIndices = indices.Length;
+                if (indexBuffer != null) { indexBuffer.Dispose(); }
                 indexBuffer = new IndexBuffer(GameCore.Game.GraphicsDevice, typeof(int), numIndices, BufferUsage.WriteOnly);
             }
 
