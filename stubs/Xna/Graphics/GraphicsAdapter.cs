@@ -1,5 +1,4 @@
 // Stand-in for the XNA Framework 3.1 (the game's host): the one display adapter.
-using System.Collections.ObjectModel;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
@@ -9,7 +8,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public class GraphicsAdapter
     {
         private static readonly GraphicsAdapter defaultAdapter = new GraphicsAdapter();
-        private static readonly ReadOnlyCollection<GraphicsAdapter> adapters = new ReadOnlyCollection<GraphicsAdapter>(new GraphicsAdapter[] { defaultAdapter });
 
         private readonly DisplayMode currentDisplayMode = new DisplayMode(1280, 720, SurfaceFormat.Color);
 
@@ -20,11 +18,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public static GraphicsAdapter DefaultAdapter
         {
             get { return defaultAdapter; }
-        }
-
-        public static ReadOnlyCollection<GraphicsAdapter> Adapters
-        {
-            get { return adapters; }
         }
 
         public DisplayMode CurrentDisplayMode
