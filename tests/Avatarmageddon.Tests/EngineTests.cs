@@ -317,18 +317,6 @@ namespace Avatarmageddon.Tests
             public VertexPositionNormalTexture[] Verts { get { return verts; } }
         }
 
-        [Fact]
-        public void ASpheresNormalsPointOutOfItsCentre()
-        {
-            using (Play play = new Play())
-            {
-                play.Step();
-                OpenSphere sphere = new OpenSphere();
-                sphere.Initialize(2, 4);
-                Assert.All(sphere.Verts, vertex => Assert.Equal(0, (vertex.Normal - vertex.Position / 2).Length(), 3));
-            }
-        }
-
         private class OpenRing : ShapeRing
         {
             public VertexPositionNormalTexture[] Verts { get { return verts; } }
@@ -336,7 +324,7 @@ namespace Avatarmageddon.Tests
         }
 
         [Fact]
-        public void ARingHasTheSegmentsItIsGivenAndEachPartIndexesOnlyItsOwnVertices()
+        public void ARingHasTheSegmentsItIsGivenEachPartIndexingItsOwnVerticesAndASpheresNormalsPointOut()
         {
             using (Play play = new Play())
             {
@@ -348,6 +336,10 @@ namespace Avatarmageddon.Tests
                 Assert.Equal(1, ring.Verts[71].TextureCoordinate.X);
                 for (int i = 0; i < ring.Indices.Length; i++)
                     Assert.InRange(ring.Indices[i], i / 48 * 18, i / 48 * 18 + 17);
+
+                OpenSphere sphere = new OpenSphere();
+                sphere.Initialize(2, 4);
+                Assert.All(sphere.Verts, vertex => Assert.Equal(0, (vertex.Normal - vertex.Position / 2).Length(), 3));
             }
         }
 
