@@ -69,8 +69,9 @@ namespace ObdaRix.Render
 		/// <summary>
 		/// A non-null effect and technique gives every mesh part its own clone of the effect and
 		/// records the original effects and textures in mesh-part order. The model is shared through
-		/// the content manager, so the clones sit on its parts only while CustomDraw draws. Passing
-		/// null for either restores the originals. A model must be loaded first.
+		/// the content manager, so the clones sit on its parts only while CustomDraw draws, which
+		/// puts the originals back. Passing null for either drops the clones. A model must be loaded
+		/// first.
 		/// </summary>
 		public void SetEffect(Effect _effect, string techniqueName) {
 			this.customEffect			= _effect;
@@ -100,16 +101,8 @@ namespace ObdaRix.Render
 			}
 			else {
 				DrawMethod						= new DelegateDraw(BasicDraw);
-				if(originalEffects != null) {
-					int i = 0;
-					foreach (ModelMesh mesh in model.Meshes) {
-						foreach (ModelMeshPart meshPart in mesh.MeshParts) {
-							meshPart.Effect		= originalEffects[i++];
-						}
-					}
-					originalEffects				= null;
-					originalTextures			= null;
-				}
+				originalEffects					= null;
+				originalTextures				= null;
 			}
 		}
 		public void SetEffect(string _effect, string techniqueName) { SetEffect(GameCore.Game.Content.Load<Effect>(_effect), techniqueName); }
