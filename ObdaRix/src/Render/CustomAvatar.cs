@@ -411,7 +411,7 @@ namespace ObdaRix.Render
             GameTime gameTime = GameCore.GameTime;
 
             // Names 0 to 3 are idles, 4 to 8 are looping locomotion, 9 and 10 play once and hand
-            // back to idle, and higher names loop.
+            // back to idle, and higher names play once and hold their last frame.
             if ((int)anim.name <= 3)
             {
                 // Idle Animations
@@ -468,7 +468,7 @@ namespace ObdaRix.Render
                 }
                 else
                 {
-                    // Custom Animations (full looping)
+                    // Custom Animations (play once and hold)
                     int animIdx = (int)anim.name - 4;
                     customAnimations[animIdx].Update(gameTime.ElapsedGameTime, false);
                     ApplyTransforms(customAnimations[animIdx].BoneTransforms, anim.weight);
@@ -739,7 +739,7 @@ namespace ObdaRix.Render
         private bool IsPlayingIdle()
         {
             bool currentIdle = currentAnimation != null && (int)currentAnimation.name <= 3;
-            bool nextIdle = nextAnimation != null && !((int)nextAnimation.name > 3);
+            bool nextIdle = nextAnimation != null && (int)nextAnimation.name <= 3;
             return currentIdle || nextIdle;
         }
 

@@ -11,7 +11,7 @@ namespace ObdaRix.Render
 	/// effect to use when rendering the model.
 	/// </summary>
 	public class CustomModel : RenderNode {
-		public delegate void DelegateSetEffectParams(Effect effect, CustomModel shape, Texture2D texture, ObdaRix.View.Camera camera, ref Matrix worldTransform);
+		public delegate void DelegateSetEffectParams(Effect effect, CustomModel model, Texture2D texture, ObdaRix.View.Camera camera, ref Matrix worldTransform);
 		private delegate void DelegateDraw(Camera camera);
 		
 		private Model						model;
@@ -85,13 +85,13 @@ namespace ObdaRix.Render
 				List<Effect> originalEffects	= new List<Effect>();
 				List<Texture2D> originalTextures= new List<Texture2D>();
 				List<Effect> customEffects		= new List<Effect>();
-				Effect effects;
+				Effect partEffect;
 				foreach (ModelMesh mesh in model.Meshes) {
 					foreach (ModelMeshPart meshPart in mesh.MeshParts) {
-						effects = meshPart.Effect;
-						originalEffects.Add(effects);
+						partEffect = meshPart.Effect;
+						originalEffects.Add(partEffect);
 						// Parts without BasicEffect must expose a "Texture" parameter.
-						originalTextures.Add(effects is BasicEffect ? (effects as BasicEffect).Texture : effects.Parameters["Texture"].GetValueTexture2D());
+						originalTextures.Add(partEffect is BasicEffect ? (partEffect as BasicEffect).Texture : partEffect.Parameters["Texture"].GetValueTexture2D());
 						customEffects.Add(customEffect.Clone(GameCore.Game.GraphicsDevice));
 					}
 				}

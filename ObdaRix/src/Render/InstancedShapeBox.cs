@@ -206,7 +206,7 @@ namespace ObdaRix.Render
                     effect.CommitChanges();
                     // Each instance uses its own 24-vertex block of the replicated index data, so
                     // count boxes need count*24 vertices and count*12 triangles.
-                    device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, count * NUM_VERTICES, 0, (count * NUM_INDICES) / 3);
+                    device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, count * NUM_VERTICES, 0, count * NUM_TRIANGLES);
                 }
                 ep.End();
             }
@@ -242,38 +242,38 @@ namespace ObdaRix.Render
             // UV texture coordinates
             Vector2 textureTopRight = new Vector2(1.0f, 0.0f);
             Vector2 textureTopLeft = new Vector2(0.0f, 0.0f);
-	        Vector2 textureBottomLeft = new Vector2(1.0f, 1.0f);
-	        Vector2 textureBottomRight = new Vector2(0.0f, 1.0f);
+	        Vector2 textureBottomRight = new Vector2(1.0f, 1.0f);
+	        Vector2 textureBottomLeft = new Vector2(0.0f, 1.0f);
 
             verts[0] = new VertexPositionNormalTexture(topLeftFront, frontNormal, textureTopRight);
-            verts[1] = new VertexPositionNormalTexture(bottomLeftFront, frontNormal, textureBottomLeft);
+            verts[1] = new VertexPositionNormalTexture(bottomLeftFront, frontNormal, textureBottomRight);
             verts[2] = new VertexPositionNormalTexture(topRightFront, frontNormal, textureTopLeft);
-            verts[3] = new VertexPositionNormalTexture(bottomRightFront, frontNormal, textureBottomRight);
+            verts[3] = new VertexPositionNormalTexture(bottomRightFront, frontNormal, textureBottomLeft);
 
             verts[4] = new VertexPositionNormalTexture(topRightBack, backNormal, textureTopRight);
-            verts[5] = new VertexPositionNormalTexture(bottomRightBack, backNormal, textureBottomLeft);
+            verts[5] = new VertexPositionNormalTexture(bottomRightBack, backNormal, textureBottomRight);
             verts[6] = new VertexPositionNormalTexture(topLeftBack, backNormal, textureTopLeft);
-            verts[7] = new VertexPositionNormalTexture(bottomLeftBack, backNormal, textureBottomRight);
+            verts[7] = new VertexPositionNormalTexture(bottomLeftBack, backNormal, textureBottomLeft);
 
             verts[8] = new VertexPositionNormalTexture(topLeftBack, topNormal, textureTopRight);
-            verts[9] = new VertexPositionNormalTexture(topLeftFront, topNormal, textureBottomLeft);
+            verts[9] = new VertexPositionNormalTexture(topLeftFront, topNormal, textureBottomRight);
             verts[10] = new VertexPositionNormalTexture(topRightBack, topNormal, textureTopLeft);
-            verts[11] = new VertexPositionNormalTexture(topRightFront, topNormal, textureBottomRight);
+            verts[11] = new VertexPositionNormalTexture(topRightFront, topNormal, textureBottomLeft);
 
             verts[12] = new VertexPositionNormalTexture(bottomLeftFront, bottomNormal, textureTopRight);
-            verts[13] = new VertexPositionNormalTexture(bottomLeftBack, bottomNormal, textureBottomLeft);
+            verts[13] = new VertexPositionNormalTexture(bottomLeftBack, bottomNormal, textureBottomRight);
             verts[14] = new VertexPositionNormalTexture(bottomRightFront, bottomNormal, textureTopLeft);
-            verts[15] = new VertexPositionNormalTexture(bottomRightBack, bottomNormal, textureBottomRight);
+            verts[15] = new VertexPositionNormalTexture(bottomRightBack, bottomNormal, textureBottomLeft);
 
             verts[16] = new VertexPositionNormalTexture(topLeftBack, leftNormal, textureTopRight);
-            verts[17] = new VertexPositionNormalTexture(bottomLeftBack, leftNormal, textureBottomLeft);
+            verts[17] = new VertexPositionNormalTexture(bottomLeftBack, leftNormal, textureBottomRight);
             verts[18] = new VertexPositionNormalTexture(topLeftFront, leftNormal, textureTopLeft);
-            verts[19] = new VertexPositionNormalTexture(bottomLeftFront, leftNormal, textureBottomRight);
+            verts[19] = new VertexPositionNormalTexture(bottomLeftFront, leftNormal, textureBottomLeft);
 
             verts[20] = new VertexPositionNormalTexture(topRightFront, rightNormal, textureTopRight);
-            verts[21] = new VertexPositionNormalTexture(bottomRightFront, rightNormal, textureBottomLeft);
+            verts[21] = new VertexPositionNormalTexture(bottomRightFront, rightNormal, textureBottomRight);
             verts[22] = new VertexPositionNormalTexture(topRightBack, rightNormal, textureTopLeft);
-            verts[23] = new VertexPositionNormalTexture(bottomRightBack, rightNormal, textureBottomRight);
+            verts[23] = new VertexPositionNormalTexture(bottomRightBack, rightNormal, textureBottomLeft);
 	
             vertexBuffer.SetData(verts);
         }
@@ -292,10 +292,10 @@ namespace ObdaRix.Render
             ushort[] indices = new ushort[NUM_INDICES * MAX_INSTANCES];
             for (int i = 0; i < MAX_INSTANCES; i++)
             {
-                int buffer = i * NUM_VERTICES;
+                int vertexOffset = i * NUM_VERTICES;
                 for (int j = 0; j < NUM_INDICES; j++)
                 {
-                    indices[index++] = (ushort)(baseIndices[j] + buffer);
+                    indices[index++] = (ushort)(baseIndices[j] + vertexOffset);
                 }
             }
 

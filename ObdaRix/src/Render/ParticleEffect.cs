@@ -501,19 +501,19 @@ namespace ObdaRix.Render
             Vector3 right = FullTransform.Right;
             // Only the three axes are set and the translation row stays zero, so the transform
             // only rotates and scales the random offsets.
-            Matrix randomMatrix = new Matrix();
-            randomMatrix.Up = normalizedVelocity;
-            randomMatrix.Right = right;
-            randomMatrix.Forward = Vector3.Cross(normalizedVelocity, right);
+            Matrix emitFrame = new Matrix();
+            emitFrame.Up = normalizedVelocity;
+            emitFrame.Right = right;
+            emitFrame.Forward = Vector3.Cross(normalizedVelocity, right);
             velocity *= settings.EmitterVelocitySensitivity;
             Vector3 particleVelocity = settings.Velocity.Next();
-            velocity += Vector3.Transform(particleVelocity, randomMatrix);
+            velocity += Vector3.Transform(particleVelocity, emitFrame);
             Vector3 particlePosition = settings.Position.Next();
-            position += Vector3.Transform(particlePosition, randomMatrix);
+            position += Vector3.Transform(particlePosition, emitFrame);
 
-            //다양한 색상 범위를 위한 무작위 색상 생성
+            // Four random bytes for the particle's Random value, which the shader uses to vary it.
             var random = GameCore.Random;
-            Microsoft.Xna.Framework.Graphics.Color randomColor = new Microsoft.Xna.Framework.Graphics.Color(
+            Color randomColor = new Color(
                 (byte)random.Next(255),  // Red
                 (byte)random.Next(255),  // Green
                 (byte)random.Next(255),  // Blue

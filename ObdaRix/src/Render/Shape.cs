@@ -119,7 +119,7 @@ namespace ObdaRix.Render
         case PrimitiveType.TriangleList:
           result = numIndices / 3;
           break;
-        default: ;
+        default:
           break;
       }
 
@@ -495,7 +495,7 @@ namespace ObdaRix.Render
         private VertexPositionColorTexture[] verts;
         private int[] indices;
 
-        private int numSegments = 64;
+        private int numSegments = DEFAULT_SEGMENT_NUM;
         public int NumSegments { get { return numSegments; } }
 
         public ShapeHollowEllipse()

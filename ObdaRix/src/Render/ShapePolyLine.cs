@@ -54,7 +54,7 @@ namespace ObdaRix.Render
         {
             // The lists are replaced only when the requested capacity differs. Otherwise the start
             // point is appended to whatever they already hold, and only OnReset empties them.
-            if (this.verts == null || verts.Capacity != initialCapacity)
+            if (verts == null || verts.Capacity != initialCapacity)
             {
                 // Negative capacities are clamped to 0.
                 verts = new List<VertexPositionColor>(Math.Max(0, initialCapacity));

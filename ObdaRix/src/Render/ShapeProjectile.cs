@@ -41,17 +41,16 @@ namespace ObdaRix.Render
             Vector3 topRightFront = new Vector3(1f, 1f, 0f) * dimensions;
             Vector3 bottomRightFront = new Vector3(1f, -1f, 0f) * dimensions;
 
-            // Despite their names these "side" corners lie in the XZ plane, with Y zero, and form
-            // the horizontal quad.
-            Vector3 topLeftSide = new Vector3(-1f, 0, -1f) * dimensions;
-            Vector3 topLeftSide2 = new Vector3(-1f, 0, 1f) * dimensions;
-            Vector3 topRightSide = new Vector3(1f, 0, -1f) * dimensions;
-            Vector3 topRightSide2 = new Vector3(1f, 0, 1f) * dimensions;
+            // These four lie in the XZ plane, with Y zero, and form the horizontal quad.
+            Vector3 flatLeftFront = new Vector3(-1f, 0, -1f) * dimensions;
+            Vector3 flatLeftBack = new Vector3(-1f, 0, 1f) * dimensions;
+            Vector3 flatRightFront = new Vector3(1f, 0, -1f) * dimensions;
+            Vector3 flatRightBack = new Vector3(1f, 0, 1f) * dimensions;
             // These four lie in the YZ plane, with X zero, and form the second vertical quad.
-            Vector3 botLeftSide = new Vector3(0, 1, -1f) * dimensions;
-            Vector3 botLeftSide2 = new Vector3(0, -1, -1f) * dimensions;
-            Vector3 botRightSide = new Vector3(0, 1, 1f) * dimensions;
-            Vector3 botRightSide2 = new Vector3(0, -1, 1f) * dimensions;
+            Vector3 crossTopFront = new Vector3(0, 1, -1f) * dimensions;
+            Vector3 crossBottomFront = new Vector3(0, -1, -1f) * dimensions;
+            Vector3 crossTopBack = new Vector3(0, 1, 1f) * dimensions;
+            Vector3 crossBottomBack = new Vector3(0, -1, 1f) * dimensions;
 
             Vector3 front = -Vector3.UnitZ;
             Vector3 back = Vector3.UnitZ;
@@ -81,34 +80,34 @@ namespace ObdaRix.Render
             verts[10] = new VertexPositionNormalTexture(bottomLeftFront, back, textureBottomLeft);
             verts[11] = new VertexPositionNormalTexture(topLeftFront, back, textureTopLeft);
 
-            verts[12] = new VertexPositionNormalTexture(topLeftSide2, up, textureTopRight);
-            verts[13] = new VertexPositionNormalTexture(topLeftSide, up, textureBottomRight);
-            verts[14] = new VertexPositionNormalTexture(topRightSide2, up, textureTopLeft);
-            verts[15] = new VertexPositionNormalTexture(topLeftSide, up, textureBottomRight);
-            verts[16] = new VertexPositionNormalTexture(topRightSide, up, textureBottomLeft);
-            verts[17] = new VertexPositionNormalTexture(topRightSide2, up, textureTopLeft);
+            verts[12] = new VertexPositionNormalTexture(flatLeftBack, up, textureTopRight);
+            verts[13] = new VertexPositionNormalTexture(flatLeftFront, up, textureBottomRight);
+            verts[14] = new VertexPositionNormalTexture(flatRightBack, up, textureTopLeft);
+            verts[15] = new VertexPositionNormalTexture(flatLeftFront, up, textureBottomRight);
+            verts[16] = new VertexPositionNormalTexture(flatRightFront, up, textureBottomLeft);
+            verts[17] = new VertexPositionNormalTexture(flatRightBack, up, textureTopLeft);
 
             // The down face reuses the up corners in reverse order, again giving a two-sided quad.
-            verts[18] = new VertexPositionNormalTexture(topRightSide2, down, textureTopRight);
-            verts[19] = new VertexPositionNormalTexture(topRightSide, down, textureBottomRight);
-            verts[20] = new VertexPositionNormalTexture(topLeftSide2, down, textureTopLeft);
-            verts[21] = new VertexPositionNormalTexture(topRightSide, down, textureBottomRight);
-            verts[22] = new VertexPositionNormalTexture(topLeftSide, down, textureBottomLeft);
-            verts[23] = new VertexPositionNormalTexture(topLeftSide2, down, textureTopLeft);
+            verts[18] = new VertexPositionNormalTexture(flatRightBack, down, textureTopRight);
+            verts[19] = new VertexPositionNormalTexture(flatRightFront, down, textureBottomRight);
+            verts[20] = new VertexPositionNormalTexture(flatLeftBack, down, textureTopLeft);
+            verts[21] = new VertexPositionNormalTexture(flatRightFront, down, textureBottomRight);
+            verts[22] = new VertexPositionNormalTexture(flatLeftFront, down, textureBottomLeft);
+            verts[23] = new VertexPositionNormalTexture(flatLeftBack, down, textureTopLeft);
 
-            verts[24] = new VertexPositionNormalTexture(botRightSide, left, textureTopRight);
-            verts[25] = new VertexPositionNormalTexture(botRightSide2, left, textureBottomRight);
-            verts[26] = new VertexPositionNormalTexture(botLeftSide, left, textureTopLeft);
-            verts[27] = new VertexPositionNormalTexture(botRightSide2, left, textureBottomRight);
-            verts[28] = new VertexPositionNormalTexture(botLeftSide2, left, textureBottomLeft);
-            verts[29] = new VertexPositionNormalTexture(botLeftSide, left, textureTopLeft);
+            verts[24] = new VertexPositionNormalTexture(crossTopBack, left, textureTopRight);
+            verts[25] = new VertexPositionNormalTexture(crossBottomBack, left, textureBottomRight);
+            verts[26] = new VertexPositionNormalTexture(crossTopFront, left, textureTopLeft);
+            verts[27] = new VertexPositionNormalTexture(crossBottomBack, left, textureBottomRight);
+            verts[28] = new VertexPositionNormalTexture(crossBottomFront, left, textureBottomLeft);
+            verts[29] = new VertexPositionNormalTexture(crossTopFront, left, textureTopLeft);
 
-            verts[30] = new VertexPositionNormalTexture(botLeftSide, right, textureTopRight);
-            verts[31] = new VertexPositionNormalTexture(botLeftSide2, right, textureBottomRight);
-            verts[32] = new VertexPositionNormalTexture(botRightSide, right, textureTopLeft);
-            verts[33] = new VertexPositionNormalTexture(botLeftSide2, right, textureBottomRight);
-            verts[34] = new VertexPositionNormalTexture(botRightSide2, right, textureBottomLeft);
-            verts[35] = new VertexPositionNormalTexture(botRightSide, right, textureTopLeft);
+            verts[30] = new VertexPositionNormalTexture(crossTopFront, right, textureTopRight);
+            verts[31] = new VertexPositionNormalTexture(crossBottomFront, right, textureBottomRight);
+            verts[32] = new VertexPositionNormalTexture(crossTopBack, right, textureTopLeft);
+            verts[33] = new VertexPositionNormalTexture(crossBottomFront, right, textureBottomRight);
+            verts[34] = new VertexPositionNormalTexture(crossBottomBack, right, textureBottomLeft);
+            verts[35] = new VertexPositionNormalTexture(crossTopBack, right, textureTopLeft);
 
             // This must run after the verts array is filled, because the buffer gets a copy of the
             // data at this point.

@@ -12,7 +12,7 @@ namespace ObdaRix.Render
     public class ShapeRing : Shape3D
     {
         private const int DEFAULT_SEGMENT_NUM = 64;
-        private int NUM_SEGMENTS = 64;
+        private int NUM_SEGMENTS = DEFAULT_SEGMENT_NUM;
 
         protected override int NUM_VERTICES
         {

@@ -9,7 +9,7 @@ namespace ObdaRix.Render
     {
         private const int DEFAULT_STRIP_NUM = 32;
 
-        private int NUM_STRIPS = 32;
+        private int NUM_STRIPS = DEFAULT_STRIP_NUM;
 
         protected override int NUM_VERTICES
         {
@@ -100,7 +100,7 @@ namespace ObdaRix.Render
             int offset = isEquator(strip) ? 1 : 2;
             // The ring is built one quadrant at a time. Strip k has k vertices per quadrant
             // against k-1 in the previous ring.
-            for (int time = 0; time < 4; time++)
+            for (int quadrant = 0; quadrant < 4; quadrant++)
             {
                 for (int triangle = 0; triangle < strip - 1; triangle++)
                 {

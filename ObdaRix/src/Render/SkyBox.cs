@@ -105,7 +105,7 @@ namespace ObdaRix.Render
             {
                 EffectPass ep = effect.CurrentTechnique.Passes[i];
                 ep.Begin();
-                device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, 8, 0, 12);
+                device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, NUM_VERTICES, 0, 12);
                 ep.End();
             }
             effect.End();

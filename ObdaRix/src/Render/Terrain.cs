@@ -267,7 +267,7 @@ namespace ObdaRix.Render
 			// MaxHeight 30 (unit 1): texture0 is full at 0 and gone by 0.1; texture1 peaks at 7
 			// and spans 0..14; texture2 peaks at 18 and spans 10..26; texture3 peaks at 30 and
 			// starts above 22.
-			float maxHeight		= terrainParams.MaxHeight / 30.0f;
+			float heightUnit	= terrainParams.MaxHeight / 30.0f;
 			float terrainScale	= terrainParams.TerrainScale;
 
 			for (int x = 0; x < terrainWidth; x++)
@@ -286,10 +286,10 @@ namespace ObdaRix.Render
 					// One texture repeat per 30 grid cells, independent of TerrainScale.
 					v.TextureCoordinate.X			= x / 30.0f;
 					v.TextureCoordinate.Y			= z / 30.0f;
-					v.TexWeights.X					= MathHelper.Clamp(1.0f - Math.Abs(height - 0.0f) / (0.1f * maxHeight), 0.0f, 1.0f);
-					v.TexWeights.Y					= MathHelper.Clamp(1.0f - Math.Abs(height - (7.0f * maxHeight)) / (7.0f * maxHeight), 0.0f, 1.0f);
-					v.TexWeights.Z					= MathHelper.Clamp(1.0f - Math.Abs(height - (18.0f * maxHeight)) / (8.0f * maxHeight), 0.0f, 1.0f);
-					v.TexWeights.W					= MathHelper.Clamp(1.0f - Math.Abs(height - (30.0f * maxHeight)) / (8.0f * maxHeight), 0.0f, 1.0f);
+					v.TexWeights.X					= MathHelper.Clamp(1.0f - Math.Abs(height - 0.0f) / (0.1f * heightUnit), 0.0f, 1.0f);
+					v.TexWeights.Y					= MathHelper.Clamp(1.0f - Math.Abs(height - (7.0f * heightUnit)) / (7.0f * heightUnit), 0.0f, 1.0f);
+					v.TexWeights.Z					= MathHelper.Clamp(1.0f - Math.Abs(height - (18.0f * heightUnit)) / (8.0f * heightUnit), 0.0f, 1.0f);
+					v.TexWeights.W					= MathHelper.Clamp(1.0f - Math.Abs(height - (30.0f * heightUnit)) / (8.0f * heightUnit), 0.0f, 1.0f);
 
 					// Scales the weights to sum to 1. For heights in 0..MaxHeight the bands
 					// overlap, so the total is never zero.
@@ -398,19 +398,18 @@ namespace ObdaRix.Render
 
 		private void SetReflectionViewMatrix(View.Camera camera)
 		{
-			Vector3 lookUpVec							= camera.Position;
+			Vector3 reflectionCameraPosition			= camera.Position;
 			// Mirrors the camera height about the water plane, y' = 2h - y. With water at 5, a
 			// camera at 12 becomes -2.
-			lookUpVec.Y									= -camera.Position.Y + terrainParams.WaterHeight * 2;
+			reflectionCameraPosition.Y					= -camera.Position.Y + terrainParams.WaterHeight * 2;
 
-			Vector3 camTarget							= camera.Position + camera.Forward;
-			Vector3 camDirection						= camera.Position + camera.Forward;
-			camDirection.Y								= -camTarget.Y + terrainParams.WaterHeight * 2;
+			Vector3 reflectionTarget					= camera.Position + camera.Forward;
+			reflectionTarget.Y							= -reflectionTarget.Y + terrainParams.WaterHeight * 2;
 
 			// Up is taken perpendicular to the camera's right vector and the mirrored view
 			// direction.
-			Vector3 relfCamUp							= Vector3.Cross(camera.Right, (camDirection - lookUpVec));
-			reflectionViewMatrix							= Matrix.CreateLookAt(lookUpVec, camDirection, relfCamUp);
+			Vector3 reflectionCameraUp					= Vector3.Cross(camera.Right, (reflectionTarget - reflectionCameraPosition));
+			reflectionViewMatrix							= Matrix.CreateLookAt(reflectionCameraPosition, reflectionTarget, reflectionCameraUp);
 		}
 
 		private void DrawTerrain(View.Camera camera, Matrix view)
@@ -445,9 +444,9 @@ namespace ObdaRix.Render
 				int vertexCount				= terrainVertexBuffer.SizeInBytes / VertexMultitextured.SizeInBytes;
 				// The primitive count is the number of indices divided by three, taken from the
 				// buffer size in bytes.
-				int indiceCount				= terrainIndexBuffer.SizeInBytes / (sizeof(int) * 3);
+				int primitiveCount			= terrainIndexBuffer.SizeInBytes / (sizeof(int) * 3);
 
-				device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, vertexCount, 0, indiceCount);
+				device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, vertexCount, 0, primitiveCount);
 
 				pass.End();
 			}
@@ -516,9 +515,7 @@ namespace ObdaRix.Render
 			inverseWorldViewProjection				= Matrix.Transpose(inverseWorldViewProjection);
 			planeCoeffs								= Vector4.Transform(planeCoeffs, inverseWorldViewProjection);
 
-			Plane finalPlane						= new Plane(planeCoeffs);
-
-			return finalPlane;
+			return new Plane(planeCoeffs);
 		}
 
 		private void DrawRefractionMap(View.Camera camera)
