@@ -45,8 +45,8 @@ namespace ObdaRix
             // Set reso.
             GraphicsDeviceManager graphics = new GraphicsDeviceManager(this);
             // Preferred back buffer of 1280x720.
-            graphics.PreferredBackBufferWidth = 1280;
-            graphics.PreferredBackBufferHeight = 720;
+            graphics.PreferredBackBufferWidth = GraphicsInfo.DEFAULT_SCREEN_WIDTH;
+            graphics.PreferredBackBufferHeight = GraphicsInfo.DEFAULT_SCREEN_HEIGHT;
 
             // Save exception.
             exception = e;
@@ -136,7 +136,7 @@ namespace ObdaRix
             if (displayException)
             {
                 // Draw from the top left corner in the title safe region.
-                Vector2 Loc = new Vector2(GraphicsDevice.Viewport.TitleSafeArea.X, (float)GraphicsDevice.Viewport.TitleSafeArea.Y);
+                Vector2 Loc = new Vector2(GraphicsDevice.Viewport.TitleSafeArea.X, GraphicsDevice.Viewport.TitleSafeArea.Y);
 
                 batch.Begin();
                 // ToString includes the exception type, message and stack trace.

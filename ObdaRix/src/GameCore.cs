@@ -271,7 +271,7 @@ namespace ObdaRix
 		/// <summary>
 		/// Framework method handling of GamerServices component (not often used)
 		/// </summary>
-		public static Microsoft.Xna.Framework.GamerServices.GamerServicesComponent GamerServices
+		public static GamerServicesComponent GamerServices
 		{
 			get; private set;
 		}
@@ -279,7 +279,7 @@ namespace ObdaRix
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-		/// <param name="_coreParams">object containing each XACT4 file</param>
+		/// <param name="_coreParams">object containing each XACT file</param>
 		/// <param name="graphicsInfo">object holding initial camera aspect info</param>
 		protected GameCore(GameCoreParams _coreParams, GraphicsInfo graphicsInfo)
 		{
@@ -642,7 +642,7 @@ namespace ObdaRix
         /// of type DeviceNotResetException, ugh.
         /// </summary>
         /// <typeparam name="T"></typeparam>
-        /// <param name="coreParams">object containing xact4.data file references</param>
+        /// <param name="coreParams">object containing the XACT file references</param>
         /// <param name="graphicsInfo">object containing graphics mode info</param>
 		public static void Run<T>(GameCoreParams coreParams, GraphicsInfo graphicsInfo)
 			where T : GameCore

@@ -179,7 +179,7 @@ namespace ObdaRix.Graphics
                 color = Utils.GetPulsedColor(promptBlink.blinkColor, Color.White, promptBlink.blinkRate, gameTime);
             }
 
-            Vector2 bPos = new Vector2(0, GetPromptYPos(pos));
+            Vector2 rowPos = new Vector2(0, GetPromptYPos(pos));
 
             float textWidthLeft = fontPrompts.SpriteFont.MeasureString(prompt.textLeft).X;
             float textWidthMiddle = fontPrompts.SpriteFont.MeasureString(prompt.textMiddle).X;
@@ -194,24 +194,24 @@ namespace ObdaRix.Graphics
             // row is centred as if they were drawn.
             float totalWidth = textWidthLeft + textWidthMiddle + textWidthRight + buttonWidthLeft + buttonWidthRight;
             // Example: safe area at X 64, width 1152, row 400 wide gives 64 + 0.5 * 752 = 440.
-            bPos.X = titleSafeRect.X + 0.5f * (titleSafeRect.Width - totalWidth);
+            rowPos.X = titleSafeRect.X + 0.5f * (titleSafeRect.Width - totalWidth);
 
-            Vector2 textPos = bPos;
+            Vector2 textPos = rowPos;
 
             // Draw left prompt
             DrawText(prompt.textLeft, ref textPos, ref color);
 
             // Draw right prompt
-            Vector2 rightPromptPos = new Vector2(bPos.X + textWidthLeft + buttonWidthLeft + textWidthMiddle + buttonWidthRight, bPos.Y);
+            Vector2 rightPromptPos = new Vector2(rowPos.X + textWidthLeft + buttonWidthLeft + textWidthMiddle + buttonWidthRight, rowPos.Y);
             DrawText(prompt.textRight, ref rightPromptPos, ref color);
 
             // Draw left button
             if (leftImage != null)
             {
-                float leftImageHeight = leftImage != null ? leftImage.Height : 0;
+                float leftImageHeight = leftImage.Height;
                 // 0.17 of the slot is padding before the image, so a 60 px slot starts the image
                 // 10.2 px in.
-                Vector2 leftImagePos = new Vector2(bPos.X + textWidthLeft + buttonWidthLeft * 0.17f,
+                Vector2 leftImagePos = new Vector2(rowPos.X + textWidthLeft + buttonWidthLeft * 0.17f,
                     GetPromptYPos(pos) + (fontPrompts.Height - leftImageHeight) * 0.5f);
                 // Snapping to whole pixels keeps sprites from blurring between texels.
                 spriteBatch.Draw(leftImage, leftImagePos.ToIntVector(), color);
@@ -220,14 +220,14 @@ namespace ObdaRix.Graphics
             // Draw middle text
             if (prompt.twoControls)
             {
-                Vector2 middlePromptPos = new Vector2(bPos.X + textWidthLeft + buttonWidthLeft, bPos.Y);
+                Vector2 middlePromptPos = new Vector2(rowPos.X + textWidthLeft + buttonWidthLeft, rowPos.Y);
                 DrawText(prompt.textMiddle, ref middlePromptPos, ref color);
 
                 // Draw right button
                 if (rightImage != null)
                 {
-                    float rightImageHeight = rightImage != null ? rightImage.Height : 0;
-                    Vector2 rightImagePos = new Vector2(bPos.X + textWidthLeft + buttonWidthLeft + textWidthMiddle + buttonWidthRight * 0.17f,
+                    float rightImageHeight = rightImage.Height;
+                    Vector2 rightImagePos = new Vector2(rowPos.X + textWidthLeft + buttonWidthLeft + textWidthMiddle + buttonWidthRight * 0.17f,
                         GetPromptYPos(pos) + (fontPrompts.Height - rightImageHeight) * 0.5f);
                     spriteBatch.Draw(rightImage, rightImagePos.ToIntVector(), color);
                 }

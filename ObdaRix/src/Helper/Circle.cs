@@ -18,24 +18,24 @@ namespace ObdaRix.Helper
         }
         public bool Intersects(Rectangle rectangle)
         {
-            // A point to check against the circle.
-            Vector2 p = new Vector2(Microsoft.Xna.Framework.MathHelper.Clamp(center.X, rectangle.Left, rectangle.Right),
-                Microsoft.Xna.Framework.MathHelper.Clamp(center.Y, rectangle.Top, rectangle.Bottom));
-            Vector2 v = center - p;
-            float d = v.LengthSquared();
+            // The point of the rectangle closest to the centre.
+            Vector2 closestPoint = new Vector2(MathHelper.Clamp(center.X, rectangle.Left, rectangle.Right),
+                MathHelper.Clamp(center.Y, rectangle.Top, rectangle.Bottom));
+            Vector2 v = center - closestPoint;
+            float distanceSquared = v.LengthSquared();
             // Squared lengths are compared so no square root is needed; touching edges count as
             // intersecting.
-            return d <= radius * radius;
+            return distanceSquared <= radius * radius;
         }
         public bool Intersects(Circle circle)
         {
             Vector2 v = center - circle.center;
-            float d = v.LengthSquared();
+            float distanceSquared = v.LengthSquared();
 
             var sumRadius = radius + circle.radius;
             // For example, radii 3 and 4 with centers 7 apart give 49 <= 49, which counts as an
             // intersection.
-            return d <= sumRadius * sumRadius;
+            return distanceSquared <= sumRadius * sumRadius;
         }
 
     }

@@ -9,11 +9,11 @@ namespace ObdaRix.Helper
         /// </summary>
         public static Vector3 GetClosestPoint(this Ray ray, Vector3 pos)
         {
-            Vector3 normal = ray.Direction;
+            Vector3 direction = ray.Direction;
 
             Vector3 localPos = pos - ray.Position;
 
-            float dot = Vector3.Dot(localPos, normal);
+            float dot = Vector3.Dot(localPos, direction);
             if (dot <= 0)
             {
                 return ray.Position;
@@ -21,11 +21,11 @@ namespace ObdaRix.Helper
 
             // Dividing by the squared length lets Direction be any non-zero length; a zero
             // Direction always makes dot zero and returns Position.
-            float normalSqrt = Vector3.Dot(normal, normal);
+            float lengthSquared = Vector3.Dot(direction, direction);
 
             // Example: origin (0,0,0), direction (2,0,0), point (3,1,0): dot 6, squared length 4,
             // result (3,0,0).
-            return ray.Position + normal * (dot / normalSqrt);
+            return ray.Position + direction * (dot / lengthSquared);
         }
 
         public static Vector2 GetClosestPoint(this Ray ray, Vector2 pos)

@@ -68,8 +68,7 @@ namespace ObdaRix.Helper
         public static Color GetPulsedColor(Color color1, Color color2, float pulseTime, GameTime gameTime)
         {
             float alpha = GetPulseInterpolation(pulseTime, gameTime);
-            Color interpolated = Color.Lerp(color1, color2, alpha);
-            return interpolated;
+            return Color.Lerp(color1, color2, alpha);
         }
 
         public static float GetPulseInterpolation(float pulseTime, GameTime gameTime)
@@ -77,8 +76,7 @@ namespace ObdaRix.Helper
             // This gives a triangle wave. With pulseTime 2, t=0 gives 1, t=1 gives 0, and t=2
             // gives 1 again. A pulseTime of zero gives NaN.
             float time = (float)gameTime.TotalGameTime.TotalSeconds % pulseTime;
-            float alpha = Math.Abs(((time / (pulseTime * 0.5f)) - 1));
-            return alpha;
+            return Math.Abs(((time / (pulseTime * 0.5f)) - 1));
         }
         public static float GetPulseInterpolation(float pulseTime, GameTime gameTime, float min, float max)
         {
@@ -92,11 +90,10 @@ namespace ObdaRix.Helper
             return degrees * portion;
         }
 
-        public static float Rad2Deg(float degrees)
+        public static float Rad2Deg(float radians)
         {
-            // Despite its name, the parameter holds radians and the result is in degrees.
             const float portion = 57.29578f;
-            return degrees * portion;
+            return radians * portion;
         }
 
         public static string MakeTimeString(float totalTimeSeconds)
@@ -125,15 +122,15 @@ namespace ObdaRix.Helper
             int divisor = (int)Math.Pow(10, zeros);
             // Floor, not truncation, so negative values round toward minus infinity. For example,
             // -15 with 1 zero gives -20.
-            float forStep1 = (float)Math.Floor(value / divisor);
-            return (int)(forStep1 * divisor);
+            float quotient = (float)Math.Floor(value / divisor);
+            return (int)(quotient * divisor);
         }
 
         public static int RoundUp(float value, int zeros)
         {
             int divisor = (int)Math.Pow(10, zeros);
-            float forStep1 = value / divisor;
-            return (int)(Math.Ceiling(forStep1) * divisor);
+            float quotient = value / divisor;
+            return (int)(Math.Ceiling(quotient) * divisor);
         }
     }
 }

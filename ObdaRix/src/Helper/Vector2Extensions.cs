@@ -60,8 +60,8 @@ namespace ObdaRix.Helper
         }
 
         /// <summary>
-        /// Returns the axis with the largest absolute component as a positive unit vector; ties
-        /// between |X| and |Y| return Zero.
+        /// Returns the axis with the largest absolute component as a positive unit vector; X equal
+        /// to Y returns Zero.
         /// </summary>
         public static Vector2 GetDominantAxis(this Vector2 v)
         {

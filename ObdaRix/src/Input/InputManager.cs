@@ -126,8 +126,8 @@ namespace ObdaRix.Input
 			if (!GameCore.Game.IsActive)
 				return;
 
-			foreach (ControllerState n in controllers)
-				n.Update();
+			foreach (ControllerState controller in controllers)
+				controller.Update();
 
 			numActiveControllers	= controllers.Count(n => n.IsActive);
 			numSetControllers		= playerControllerMap.Count(n => n.Value != null);
@@ -137,9 +137,9 @@ namespace ObdaRix.Input
 			HandleControllerDisconnects();
 
 			// The previous state must be saved before reading the new one; swapping these lines
-			// would make every key look pressed every frame.
+			// would make no key press ever register.
 			lastKeyboardState		= currentKeyboardState;
-			currentKeyboardState	= Microsoft.Xna.Framework.Input.Keyboard.GetState();
+			currentKeyboardState	= Keyboard.GetState();
 
 			lastMouseState	= currentMouseState;
 			currentMouseState	= Mouse.GetState();
@@ -286,39 +286,39 @@ namespace ObdaRix.Input
 		}
 
 		public Vector2 LeftThumbstick(PlayerIndex playerIndex){
-			var p	= playerControllerMap[(int)playerIndex];
+			var player	= playerControllerMap[(int)playerIndex];
 
-			if (p == null)
+			if (player == null)
 				return Vector2.Zero;
 			else
-				return p.LeftThumbstick;
+				return player.LeftThumbstick;
 		}
 
 		public Vector2 RightThumbstick(PlayerIndex playerIndex){
-			var p	= playerControllerMap[(int)playerIndex];
+			var player	= playerControllerMap[(int)playerIndex];
 
-			if (p == null)
+			if (player == null)
 				return Vector2.Zero;
 			else
-				return p.RightThumbstick;
+				return player.RightThumbstick;
 		}
 
 		public float LeftTrigger(PlayerIndex playerIndex){
-			var p	= playerControllerMap[(int)playerIndex];
+			var player	= playerControllerMap[(int)playerIndex];
 
-			if (p == null)
+			if (player == null)
 				return 0;
 			else
-				return p.LeftTrigger;
+				return player.LeftTrigger;
 		}
 
 		public float RightTrigger(PlayerIndex playerIndex){
-			var p	= playerControllerMap[(int)playerIndex];
+			var player	= playerControllerMap[(int)playerIndex];
 
-			if (p == null)
+			if (player == null)
 				return 0;
 			else
-				return p.RightTrigger;
+				return player.RightTrigger;
 		}
 
 		public bool IsKeyDown(Keys key)		{ return currentKeyboardState.IsKeyDown(key); }
@@ -342,10 +342,10 @@ namespace ObdaRix.Input
 		public void SetVibration(PlayerIndex playerIndex, float left, float right, float duration)
 		{
 			if (vibrationEnabled){
-				var p	= playerControllerMap[(int)playerIndex];
+				var player	= playerControllerMap[(int)playerIndex];
 
-				if (p != null)
-					p.SetVibration(left, right, duration);
+				if (player != null)
+					player.SetVibration(left, right, duration);
 			}
 		}
 

@@ -86,10 +86,6 @@ namespace ObdaRix.Resource
                 AddPool<T>(1);
                 return (T)pools[typeof(T)].Get();
             }
-            else if (default(T) != null)
-            {
-                return default(T);
-            }
             return new T();
         }
 
@@ -111,11 +107,11 @@ namespace ObdaRix.Resource
         [Conditional("TRACE_POOL_USAGE")]
         private void TracePoolUsage()
         {
-            Vector2 p = new Vector2(50, 100);
+            Vector2 textPos = new Vector2(50, 100);
             foreach (Pool pool in pools.Values)
             {
-                GameCore.Debugging.DrawString(string.Format("{0}: {1}/{2}", pool.Type, pool.Active, pool.Capacity), p);
-                p.Y += 25;
+                GameCore.Debugging.DrawString(string.Format("{0}: {1}/{2}", pool.Type, pool.Active, pool.Capacity), textPos);
+                textPos.Y += 25;
             }
         }
     }

@@ -194,7 +194,7 @@ namespace ObdaRix.Screen
         public virtual void Update(MenuScreen screen, GameTime gameTime)
         {
             // The fade rate is 2 per second, so focus fully fades in or out in half a second.
-            float fadeSpeed = (float)gameTime.GetElapsedSeconds() * 2f;
+            float fadeSpeed = gameTime.GetElapsedSeconds() * 2f;
             if (hasFocus)
             {
                 focusFade = Math.Min(focusFade + fadeSpeed, 1);
@@ -224,8 +224,8 @@ namespace ObdaRix.Screen
                 // about its centre. For example, at scale 1.1 a 200 px wide picture moves 10 px
                 // left.
                 float offset = (Scale - 1f) * 0.5f;
-                Vector2 enlargeOffset = new Vector2(position.X - texture.Width * offset, position.Y - texture.Height * offset);
-                GameCore.ScreenManager.SpriteBatch.Draw(texture, enlargeOffset, null, Color, 0f, Vector2.Zero, Scale, SpriteEffects.None, 0);
+                Vector2 drawPosition = new Vector2(position.X - texture.Width * offset, position.Y - texture.Height * offset);
+                GameCore.ScreenManager.SpriteBatch.Draw(texture, drawPosition, null, Color, 0f, Vector2.Zero, Scale, SpriteEffects.None, 0);
             }
         }
         #endregion

@@ -164,11 +164,11 @@ namespace ObdaRix.Screen {
 
 			// Centring assumes every entry is as tall as the first, e.g. 4 entries of 40 px on a
 			// 600 px viewport start at y = 220.
-			float menuHeight = menuEntries[0].Height;
+			float entryHeight = menuEntries[0].Height;
 
 			position = new Vector2( 
 				GameCore.Viewport.Width * horizontalCentering,
-				GameCore.Viewport.Height * verticalCentering - (menuEntries.Count * menuHeight / 2.0f)
+				GameCore.Viewport.Height * verticalCentering - (menuEntries.Count * entryHeight / 2.0f)
 			);
 
 		}

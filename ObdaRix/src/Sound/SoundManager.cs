@@ -178,9 +178,7 @@ namespace ObdaRix.Sound
 
     public Cue GetCue(string cueName)
     {
-      Cue result = soundBank.GetCue(cueName);
-
-      return result;
+      return soundBank.GetCue(cueName);
     }
 
     public void PlayCue(string cueName)

@@ -25,7 +25,7 @@ namespace ObdaRix.View
         /// </summary>
         public override CameraType Type
         {
-            get { return ObdaRix.View.Camera.CameraType.Follow; }
+            get { return CameraType.Follow; }
         }
 
         /// <summary>

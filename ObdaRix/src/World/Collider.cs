@@ -155,18 +155,17 @@ namespace ObdaRix.World
 			if (adjustXZOnly == true)
 				toPointVector.Y = 0;
 				
-			// This is the sum of the radii, which is the minimum distance between centres, not a
-			// squared value.
-			float distMinSquared = sphere.Radius + objectRadius;
+			// The sum of the radii is the minimum distance between centres.
+			float minDistance = sphere.Radius + objectRadius;
 			
 			// compare to min required distance
-			if (toPointVector.LengthSquared() < distMinSquared*distMinSquared)
+			if (toPointVector.LengthSquared() < minDistance*minDistance)
 			{
 				// The object is pushed out along the centre-to-object direction to exactly the
 				// minimum distance. A radius of 2 and an object radius of 1, with the object at
 				// 1.5, gives a push of 1.5 outward. An object exactly at the centre has a zero
 				// vector to normalize.
-				worldPos += (toPointVector.GetNormalized() * distMinSquared) - toPointVector;
+				worldPos += (toPointVector.GetNormalized() * minDistance) - toPointVector;
 			}
 		}
     }

@@ -195,23 +195,23 @@ namespace ObdaRix.World
                 {
                     // Leftover time from earlier frames carries over so spawning stays steady
                     // across frame boundaries.
-                    float numToSpawn = timeLeftOver + dt;
+                    float timeToSpend = timeLeftOver + dt;
                     float currentTime = -timeLeftOver;
 
-                    while (numToSpawn > timeBetweenParticles)
+                    while (timeToSpend > timeBetweenParticles)
                     {
                         currentTime += timeBetweenParticles;
-                        numToSpawn -= timeBetweenParticles;
+                        timeToSpend -= timeBetweenParticles;
 
                         // Fraction of this frame at which the particle is due, so particles spread
                         // along the path moved this frame instead of bunching at one point.
-                        float ampt = currentTime / dt;
-                        Vector3 pos = Vector3.Lerp(previousPosition, particlePosition, ampt);
+                        float lerpAmount = currentTime / dt;
+                        Vector3 pos = Vector3.Lerp(previousPosition, particlePosition, lerpAmount);
 
                         effect.AddParticle(pos, particleVelocity);
                     }
 
-                    timeLeftOver = numToSpawn;
+                    timeLeftOver = timeToSpend;
                 }
             }
 

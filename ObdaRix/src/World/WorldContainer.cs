@@ -87,7 +87,6 @@ namespace ObdaRix.World
         private void UpdateCollidableList()
         {
             collidableObjects.Clear();
-            GameTime gameTime = GameCore.GameTime;
 
             foreach (WorldObject obj in objects.Keys)
             {

@@ -212,7 +212,7 @@ namespace ObdaRix.World
         /// <summary>
         /// Tests whether a ray collides against objects that are considered collidable.
         /// </summary>
-        /// <returns>The world object, if colliding, null if the ray misses all meshes.</returns>
+        /// <param name="collision">The world object, if colliding, null if the ray misses all meshes.</param>
         public void RayWorldIntersection(ref Ray ray, out WorldObject collision, out float distance)
         {
             if (currentWorld != null)
