@@ -42,7 +42,7 @@ namespace Avatarmageddon
       /// </summary>
       const float ENTERING_TIME = 2;
       /// <summary>
-      /// Base damage per second while touching the base; 0.5 s at 60 fps is 10 * 0.0167 per frame.
+      /// Base damage per second while touching the base; at 60 fps that is 10 * 0.0167 per frame.
       /// </summary>
       const float DAMAGE_RATE = 10;
       /// <summary>
@@ -168,9 +168,9 @@ namespace Avatarmageddon
                baseDiffuse = MyGameCore.GameManager.ColorBlue.ToVector3();
                // Blue gets one of two weapons at random, and the drop below matches whichever was
                // picked.
-               FireMode weaponType = (GameCore.Random.NextDouble() < .5) ? FireMode.Rapid : FireMode.Cluster;
-               ret.Initialize(startPos, speed, enemyType, spawnType, 300, size, new FireMode[] { weaponType }, baseDiffuse, baseDiffuse);
-               ret.powerupDropType = (weaponType == FireMode.Rapid) ? PowerupType.WeaponMachineGun : PowerupType.WeaponShotgun;
+               FireMode fireMode = (GameCore.Random.NextDouble() < .5) ? FireMode.Rapid : FireMode.Cluster;
+               ret.Initialize(startPos, speed, enemyType, spawnType, 300, size, new FireMode[] { fireMode }, baseDiffuse, baseDiffuse);
+               ret.powerupDropType = (fireMode == FireMode.Rapid) ? PowerupType.WeaponMachineGun : PowerupType.WeaponShotgun;
                break;
             case EnemyType.D_Aqua:
                baseDiffuse = MyGameCore.GameManager.ColorAqua.ToVector3();
@@ -250,7 +250,7 @@ namespace Avatarmageddon
          tryDamagingBase = false;
       }
 
-      public void Initialize(Vector3 startPos, float _speed, EnemyType type, EnemySpawnType _spawnType, int _health, float _size,  FireMode[] weaponTypes, Vector3 ambient, Vector3 diffuse)
+      public void Initialize(Vector3 startPos, float _speed, EnemyType type, EnemySpawnType _spawnType, int _health, float _size,  FireMode[] fireModes, Vector3 ambient, Vector3 diffuse)
       {
          // Velocity points horizontally at the world's vertical axis at the clamped speed; a start
          // position on that axis gives a zero direction.
@@ -280,11 +280,11 @@ namespace Avatarmageddon
          // velocity.
          SetEnteringPosition();
 
-         // Weapon types past MAX_WEAPONS are ignored.
-         for(int i = 0; i < MAX_WEAPONS && i < weaponTypes.Length; i++)
+         // Fire modes past MAX_WEAPONS are ignored.
+         for(int i = 0; i < MAX_WEAPONS && i < fireModes.Length; i++)
          {
             weapons[i] = GameCore.PoolManager.Get<Weapon>();
-            weapons[i].Initialize(this, Vector3.Zero, weaponTypes[i]);
+            weapons[i].Initialize(this, Vector3.Zero, fireModes[i]);
             weapons[i].SetRandomTimeBeforeCanFire();
             weapons[i].GetAimDirection = GetAimDirection;
             GameCore.WorldManager.AddWorldObject(weapons[i]);
@@ -387,19 +387,19 @@ namespace Avatarmageddon
          // above it (sky) or one size below ground level.
          enteringDestination = WorldTranslation;
 
-         Vector3 tempPosition = WorldTranslation;
+         Vector3 startPosition = WorldTranslation;
          switch(spawnType)
          {
-            case EnemySpawnType.Sky: tempPosition.Y += 50; break;
-            case EnemySpawnType.Ground: tempPosition.Y = size.Y * -1; break;
+            case EnemySpawnType.Sky: startPosition.Y += 50; break;
+            case EnemySpawnType.Ground: startPosition.Y = size.Y * -1; break;
          }
 
          velocityAfterEntering = velocity;
          // Chosen so the move takes ENTERING_TIME: a 50-unit drop over 2 s gives 25 units per
          // second.
-         velocity = (enteringDestination - tempPosition) / ENTERING_TIME;
+         velocity = (enteringDestination - startPosition) / ENTERING_TIME;
 
-         WorldTranslation = tempPosition;
+         WorldTranslation = startPosition;
       }
 
       #region Updating
@@ -522,8 +522,8 @@ namespace Avatarmageddon
          if(powerupDropType != PowerupType.None && !MyGameCore.GameManager.GameplayScreen.BossDefeated)
          {
             Powerup powerup = GameCore.PoolManager.Get<Powerup>();
-            // Target height is HIT_REACTION_TIME (0.1), directly below the enemy.
-            powerup.Initialize(WorldTranslation, new Vector3(WorldTranslation.X, HIT_REACTION_TIME, WorldTranslation.Z), powerupDropType);
+            // Target height is 0.1, directly below the enemy.
+            powerup.Initialize(WorldTranslation, new Vector3(WorldTranslation.X, .1f, WorldTranslation.Z), powerupDropType);
             GameCore.WorldManager.AddWorldObject(powerup);
          }
       }
@@ -533,8 +533,7 @@ namespace Avatarmageddon
          // Once touching the base the enemy stays in place, and its shadow is no longer moved.
          if (!tryDamagingBase)
          {
-            Vector3 newPos = WorldTranslation + velocity * gameTime.GetElapsedSeconds();
-            WorldTranslation = newPos;
+            WorldTranslation += velocity * gameTime.GetElapsedSeconds();
 
             //shadow
             Matrix newShadowWorldTransform = WorldTransform;

@@ -210,15 +210,13 @@ namespace Avatarmageddon
             platform.LightDirection = Params.LightDirection;
             platform.Ambient = new Vector3(Params.AmbientLight, Params.AmbientLight, Params.AmbientLight);
             platform.Diffuse = new Vector3(0.1f, 0.1f, 0.1f);
-            // SpecularPower is set to -1 on both plastic shapes here.
             platform.SpecularPower = -1f;
             platform.WorldTransform = Matrix.CreateTranslation(0, 0.1f, 0);
             environmentObject.RenderNode.AddChild(platform);
 
             InstancedShapeBox blocks = GameCore.PoolManager.Get<InstancedShapeBox>();
-            // DEFAULT_BLUR_AMOUNT is reused here as the strip height of 0.02. Each strip is as
-            // long as the arena diameter, so 40 for a radius of 20.
-            blocks.Initialize("images/white", new Vector3(arenaRad * 2f, DEFAULT_BLUR_AMOUNT, 0.5f), 4);
+            // Each strip is as long as the arena diameter, so 40 for a radius of 20.
+            blocks.Initialize("images/white", new Vector3(arenaRad * 2f, 0.02f, 0.5f), 4);
             blocks.LightDirection = Params.LightDirection;
             blocks.Ambient = new Vector3(0.1f, 0.1f, 0.1f);
             blocks.Diffuse = new Vector3(0.5f, 0.5f, 0.5f);
@@ -257,17 +255,16 @@ namespace Avatarmageddon
         {
             ParticleEmitter flakes = GameCore.PoolManager.Get<ParticleEmitter>();
             flakes.Initialize("particles/Snowflakes", true, MyGameCore.GameManager.GameplayScreen.Player1, Vector3.Zero);
-            // SetStartTime(1f) is passed to both weather emitters.
             flakes.SetStartTime(1f);
             GameCore.WorldManager.AddWorldObject( flakes );
         }
 
         private void CreateSandStorm()
         {
-            ParticleEmitter flakes = GameCore.PoolManager.Get<ParticleEmitter>();
-            flakes.Initialize("particles/Sandstorm", true, MyGameCore.GameManager.GameplayScreen.Player1, Vector3.Zero);
-            flakes.SetStartTime(1f);
-            GameCore.WorldManager.AddWorldObject(flakes);
+            ParticleEmitter sandstorm = GameCore.PoolManager.Get<ParticleEmitter>();
+            sandstorm.Initialize("particles/Sandstorm", true, MyGameCore.GameManager.GameplayScreen.Player1, Vector3.Zero);
+            sandstorm.SetStartTime(1f);
+            GameCore.WorldManager.AddWorldObject(sandstorm);
         }
 
         public void Update()

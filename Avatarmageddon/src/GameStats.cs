@@ -202,20 +202,20 @@ namespace Avatarmageddon
         {
             // The gamertag is added so each signed-in profile gets its own save file. With no one
             // signed in, every profile shares the plain name.
-            string sfn = "avatarmageddon";
+            string fileName = "avatarmageddon";
 
             try
             {
                 if (Gamer.SignedInGamers[PlayerIndex.One] != null)
                 {
-                    sfn += Gamer.SignedInGamers[PlayerIndex.One].Gamertag;
+                    fileName += Gamer.SignedInGamers[PlayerIndex.One].Gamertag;
                 }
             }
             catch { }   // not supported on windows
 
-            sfn += ".sav";
+            fileName += ".sav";
 
-            return sfn;
+            return fileName;
         }
 
         public void SaveData()

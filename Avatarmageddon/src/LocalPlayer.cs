@@ -73,7 +73,7 @@ namespace Avatarmageddon{
 
         #region Properties
         /// <summary>
-        /// What type of base the player is assigned to
+        /// The base the player is assigned to
         /// </summary>
         public BaseStructure PlayerBase { get; set; }
         /// <summary>
@@ -103,13 +103,13 @@ namespace Avatarmageddon{
         /// <summary>
         /// Whether the player is in low health state
         /// </summary>
-        public bool LowHealth { get { return currentHealth <= 25; } }
+        public bool LowHealth { get { return currentHealth <= LOW_HEALTH; } }
         /// <summary>
         /// Whether the player has invulnerability status
         /// </summary>
         public bool IsInvulnerable { get { return invulnerabilityTimeRemaining > 0f; } }
         /// <summary>
-        /// Whether the player object killed true
+        /// Whether the player has been killed
         /// </summary>
         public bool PlayerKilled { get { return playerKilled; } }
         /// <summary>
@@ -342,7 +342,7 @@ namespace Avatarmageddon{
             PostEffectGlow glow = GameCore.RenderManager.PostEffects.GetEffect("environmentglow") as PostEffectGlow;
             // The glow during a hit reaction scales with missing health. At 100 health it is 0.2,
             // at 25 it is 0.8, at 0 it is 1. At rest it is 0.02.
-            float glowAmount = (hitReactionRemaining > 0f) ? MathHelper.Lerp(1f, 0.2f, currentHealth / 100f) : 0.02f;
+            float glowAmount = (hitReactionRemaining > 0f) ? MathHelper.Lerp(1f, 0.2f, currentHealth / MAX_HEALTH) : 0.02f;
             glow.HBlur = glowAmount;
             glow.VBlur = glowAmount;
         }
@@ -412,26 +412,26 @@ namespace Avatarmageddon{
             WorldRotation *= Quaternion.CreateFromYawPitchRoll(desiredRotation.X * timePassed, 0f, 0f);
 
             // Bound the player to the game area
-            BoundingSphere viewArea = new BoundingSphere(newPos, System.Math.Max(dimensions.X, dimensions.Z) * 0.5f);
+            BoundingSphere bodySphere = new BoundingSphere(newPos, System.Math.Max(dimensions.X, dimensions.Z) * 0.5f);
             GameArea gameArea = MyGameCore.GameManager.GameArea;
-            if (!gameArea.Contains(ref viewArea)) {
-                gameArea.ClampToArea(ref newPos, viewArea.Radius);
+            if (!gameArea.Contains(ref bodySphere)) {
+                gameArea.ClampToArea(ref newPos, bodySphere.Radius);
             }
 
             // Adjust for collisions
             foreach (WorldObject obj in collidingObjects) {
-                obj.Collider.AdjustObjectPosition(ref newPos, viewArea.Radius, true);
+                obj.Collider.AdjustObjectPosition(ref newPos, bodySphere.Radius, true);
             }
 
             WorldTranslation = newPos;
 
-            Matrix svmat = WorldTransform;
-            Vector3 svtran = svmat.Translation;
+            Matrix shadowTransform = WorldTransform;
+            Vector3 shadowTranslation = shadowTransform.Translation;
             // The shadow takes the player's facing and XZ position but stays at a fixed height
             // near the ground.
-            svtran.Y = 0.02f;
-            svmat.Translation = svtran;
-            shadow.WorldTransform = svmat;
+            shadowTranslation.Y = 0.02f;
+            shadowTransform.Translation = shadowTranslation;
+            shadow.WorldTransform = shadowTransform;
         }
 
         private void UpdateCamera(GameTime gameTime) {
@@ -473,16 +473,16 @@ namespace Avatarmageddon{
         private void UpdateAnimations(GameTime gameTime) {
             // Movement animations
             Vector3 velocityNormalized = desiredVelocity.GetNormalized();
-            float angle = Vector3.Dot(WorldTransform.Forward, velocityNormalized);
+            float forwardDot = Vector3.Dot(WorldTransform.Forward, velocityNormalized);
             // Near-zero stick input counts as idle, which also avoids relying on the direction of
             // a tiny velocity.
             if (desiredVelocity.LengthSquared() < 0.2f) {
                 avatar.PlayRandomIdle(true);
             }
-            else if (angle > 0.707f) {
+            else if (forwardDot > 0.707f) {
                 avatar.PlayAnimation(AvatarAnimationName.Run);
             }
-            else if (angle > -0.707f) {
+            else if (forwardDot > -0.707f) {
                 // The sign of the cross product's Y picks the side of the facing the movement
                 // points to: forward x right points down.
                 avatar.PlayAnimation(Vector3.Cross(WorldTransform.Forward, velocityNormalized).Y < 0f ? AvatarAnimationName.StrafeRight : AvatarAnimationName.StrafeLeft);
@@ -550,9 +550,9 @@ namespace Avatarmageddon{
 
             // The trigger fires on the crossing itself, so the window is set before the protection
             // check below and already applies to this hit.
-            if (newHealth < 25f && currentHealth >= 25f)
+            if (newHealth < LOW_HEALTH && currentHealth >= LOW_HEALTH)
             {
-                lowHealthProtectionRemaining = 3f;
+                lowHealthProtectionRemaining = LOW_HEALTH_PROTECTION_DURATION;
             }
             if (lowHealthProtectionRemaining > 0f)
             {
@@ -574,9 +574,9 @@ namespace Avatarmageddon{
             repairEnergy = Math.Min(MAX_REPAIR_ENERGY, repairEnergy + amount);
         }
 
-        public void ReceiveWeapon(FireMode weaponType)
+        public void ReceiveWeapon(FireMode fireMode)
         {
-            weapon.PickupWeapon(weaponType);
+            weapon.PickupWeapon(fireMode);
         }
 
         public void ReceiveDamageBoost()
@@ -589,7 +589,7 @@ namespace Avatarmageddon{
         {
             invulnerabilityTimeRemaining = INVULNERABILITY_DURATION;
             // Invulnerability also restores full health.
-            currentHealth = 100f;
+            currentHealth = MAX_HEALTH;
         }
 
         private void StartBoostEffect()

@@ -132,7 +132,7 @@ namespace Avatarmageddon
             shapeSphere.SetEffectParams += SetEffectParams;
 			shapeSphere.RelativeToParent = true;
 			shapeSphere.Initialize("images/objects/flakeyrock", size, 6);
-            Effect effect = (shapeSphere.Effect as Effect);
+            Effect effect = shapeSphere.Effect;
             effect.Parameters["LightDirection"].SetValue(MyGameCore.GameManager.Environment.Params.LightDirection);
             effect.Parameters["AmbientColor"].SetValue(color);
             effect.Parameters["DiffuseColor"].SetValue(color);

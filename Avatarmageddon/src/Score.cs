@@ -129,7 +129,6 @@ namespace Avatarmageddon
             // a 100-point enemy alive 5 units gives ratio 0.5, modifier 1.5, 250 points.
             enemyScore += (int)(enemyScore * timeBonusModifier);
 
-            // The int sum has no overflow check.
             currentScore += enemyScore;
         }
         #endregion

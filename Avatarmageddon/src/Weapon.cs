@@ -387,7 +387,7 @@ namespace Avatarmageddon
         {
             Camera camera = ObdaRix.GameCore.ViewManager.Camera1;
 
-            // Do a Ray-World intersection and project onto xy plane (z=0)
+            // Do a Ray-World intersection
             float distance = 0;
             WorldObject worldObject = null;
             Ray ray = new Ray(camera.Position, camera.Forward);
