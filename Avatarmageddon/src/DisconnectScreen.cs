@@ -55,14 +55,12 @@ namespace Avatarmageddon
             Viewport viewport = GameCore.Viewport;
             SpriteBatch spriteBatch = GameCore.ScreenManager.SpriteBatch;
 
-            // MeasureString gives the text size, used here to centre the string rather than as a
-            // draw origin.
-            Vector2 fontOrigin = fontText.MeasureString(text);
-            Vector2 pos = new Vector2((viewport.Width - fontOrigin.X) * .5f, (viewport.Height - fontOrigin.Y) * .5f);
+            Vector2 textSize = fontText.MeasureString(text);
+            Vector2 pos = new Vector2((viewport.Width - textSize.X) * .5f, (viewport.Height - textSize.Y) * .5f);
             // The 0.8 alpha colour tints the black background, letting the screen below show
             // through slightly; the text itself stays fully opaque white.
-            Color fontColor = new Color(Color.White, .8f);
-            spriteBatch.Draw(backgroundTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), fontColor);
+            Color backgroundColor = new Color(Color.White, .8f);
+            spriteBatch.Draw(backgroundTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), backgroundColor);
             spriteBatch.DrawString(fontText, text, pos.ToIntVector(), Color.White);
         }
     }

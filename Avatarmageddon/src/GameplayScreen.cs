@@ -344,7 +344,7 @@ namespace Avatarmageddon
 
             Enemy enemy = Enemy.Spawn(pos, speed.Next(), enemyType, spawnType);
 
-            // Enemy.Spawn may return null; that enemy is skipped and does not count as alive.
+            // A null enemy is skipped and does not count as alive.
             if (enemy != null)
             {
                 GameCore.WorldManager.AddWorldObject(enemy);

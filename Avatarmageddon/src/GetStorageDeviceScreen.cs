@@ -89,14 +89,14 @@ namespace Avatarmageddon
                     else
                     {
                         // ask if they want to continue without a device
-                        YesNoScreen shutdownScreen = new YesNoScreen("Progress will not be saved without a valid storage device. Continue?");
+                        YesNoScreen continueScreen = new YesNoScreen("Progress will not be saved without a valid storage device. Continue?");
 
                         // attach our event handlers
-                        shutdownScreen.OnYes += OnContinueYes;
-                        shutdownScreen.OnNo += OnContinueNo;
+                        continueScreen.OnYes += OnContinueYes;
+                        continueScreen.OnNo += OnContinueNo;
 
                         // activate the question screen
-                        GameCore.ScreenManager.AddScreen(shutdownScreen);
+                        GameCore.ScreenManager.AddScreen(continueScreen);
                         waitingForContinueResult = true;
                         return;
                     }

@@ -41,10 +41,10 @@ namespace Avatarmageddon
         {
             GameplayScreen gs = MyGameCore.GameManager.GameplayScreen;
             float threshold = 0.5f;
-            float healthPoint = gs.Player1.HealthProportion;
+            float healthProportion = gs.Player1.HealthProportion;
             // Alpha stays 0 until health falls to half. It then ramps linearly to 1 at zero
             // health, so 0.25 health gives (0.75 * 2) - 1 = 0.5, which is alpha 127.
-            float alpha = Math.Max(0.0f, (1.0f-healthPoint) * (1.0f/threshold) - 1.0f);
+            float alpha = Math.Max(0.0f, (1.0f-healthProportion) * (1.0f/threshold) - 1.0f);
 
             color.A = (byte)(alpha * byte.MaxValue);
         }

@@ -32,10 +32,10 @@ namespace Avatarmageddon
         private float healthBarProportion;
         private float repairBarProportion;
         /// <summary>
-        /// Indexed by (int)FireMode, so it needs one slot per fire mode. A FireMode value of 6 or
-        /// more would throw in Draw.
+        /// Indexed by (int)FireMode, so it needs one slot per fire mode. A FireMode value of COUNT
+        /// or more would throw in Draw.
         /// </summary>
-        private Texture2D[] ammoIcon = new Texture2D[6];
+        private Texture2D[] ammoIcon = new Texture2D[(int)FireMode.COUNT];
         private int ammoType;
         private StringBuilder scoreText = new StringBuilder(16);
         private StringBuilder wavesText = new StringBuilder(16);
@@ -89,7 +89,7 @@ namespace Avatarmageddon
             rotationOrigin = new Vector2(baseStats.Width * 0.5f, baseStats.Height * 0.5f);
 
             // The three bars stack one bar-height apart around the panel centre: health sits above
-            // the centre line, repair straddles just above it, and ammo starts just below it. All
+            // the centre line, repair is centred on it, and ammo starts just below it. All
             // start 74 pixels in from the panel's left edge.
             healthBarOffset = new Vector2(baseStats.Width * -0.5f + 74.0f, -statBar.Height * 0.5f - statBar.Height);
             repairBarOffset = new Vector2(baseStats.Width * -0.5f + 74.0f, -statBar.Height * 0.5f);
@@ -166,10 +166,10 @@ namespace Avatarmageddon
             // The source and destination share the same cropped width, so the bar is clipped
             // rather than squashed. With a 200 pixel texture at 0.37, both are (int)74 pixels
             // wide.
-            Rectangle sourceRectangle = new Rectangle(0, 0, (int)((float)barTexture.Width * proportion), barTexture.Height);
+            Rectangle sourceRectangle = new Rectangle(0, 0, (int)(barTexture.Width * proportion), barTexture.Height);
 
             Rectangle fillRectangle = new Rectangle((int)(centerPosition.X + offset.X), (int)(centerPosition.Y + offset.Y),
-                (int)((float)barTexture.Width * proportion), barTexture.Height);
+                (int)(barTexture.Width * proportion), barTexture.Height);
 
             sb.Draw(barTexture, fillRectangle, sourceRectangle, color);
         }

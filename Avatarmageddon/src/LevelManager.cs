@@ -99,7 +99,7 @@ namespace Avatarmageddon
              * level.<various level state setup>
              * 
              * wave = new Level.Wave(elapsedTimeUntilStart);
-             * wave.Add(EnemyType, SpawnType, NumberToSpawn, MinSpawnPeriod, MaxSpawnPeriod);  // repeatedly called
+             * wave.Add(EnemyType, SpawnType, NumberToSpawn, MinSpeed, MaxSpeed);  // repeatedly called
              * 
              * level.Waves.Add(<wave>);                                                        // repeateadly called
              * 
@@ -116,8 +116,6 @@ namespace Avatarmageddon
             level.LevelName = "Breecher's Island";
             level.StartPosition = new Vector3(10, 0, -13);
             level.StartDirection = new Vector3(0, 0, 1);
-            // Arena size is shared by all three levels; changing one alone makes that arena a
-            // different size from the others.
             level.ArenaRadius = 35.25f;
             level.BaseHealth = 500;
             level.Environment = EnvironmentType.Island;
@@ -125,8 +123,8 @@ namespace Avatarmageddon
 
             // wave 1
             wave = new Level.Wave(1);
-            // Arguments are type, spawn source, count, then min and max spawn period; here 4
-            // ground enemies come 0.5 to 1.0 apart.
+            // Arguments are type, spawn source, count, then min and max speed; here 4 ground
+            // enemies move at 0.5 to 1.0.
             wave.Add(EnemyType.A_Green, EnemySpawnType.Ground, 4, 0.5f, 1.0f);
             level.Waves.Add(wave);
 
@@ -148,7 +146,7 @@ namespace Avatarmageddon
             wave.Add(EnemyType.A_Green, EnemySpawnType.Ground, 2, 0.5f, 1.0f);
             wave.Add(EnemyType.B_Yellow, EnemySpawnType.Sky, 2, 0.5f, 1.0f);
             wave.Add(EnemyType.C_Blue, EnemySpawnType.Ground, 2, 0.5f, 1.0f);
-            // This type uses double the usual spawn periods, 1.0 to 2.0 against 0.5 to 1.0; levels
+            // This type uses double the usual speeds, 1.0 to 2.0 against 0.5 to 1.0; levels
             // 2 and 3 keep the same doubling for it.
             wave.Add(EnemyType.D_Aqua, EnemySpawnType.Sky, 1, 1.0f, 2.0f);
             level.Waves.Add(wave);
@@ -224,7 +222,7 @@ namespace Avatarmageddon
 
             // wave 1
             wave = new Level.Wave(1);
-            // Level 2 stretches every spawn period by half, to 0.75 to 1.5, compared with level 1.
+            // Level 2 raises every speed by half, to 0.75 to 1.5, compared with level 1.
             wave.Add(EnemyType.A_Green, EnemySpawnType.Ground, 4, 0.75f, 1.5f);
             wave.Add(EnemyType.B_Yellow, EnemySpawnType.Sky, 2, 0.75f, 1.5f);
             wave.Add(EnemyType.C_Blue, EnemySpawnType.Ground, 2, 0.75f, 1.5f);
@@ -321,7 +319,7 @@ namespace Avatarmageddon
 
             // wave 1
             wave = new Level.Wave(1);
-            // Level 3 doubles level 1's spawn periods, to 1 to 2.
+            // Level 3 doubles level 1's speeds, to 1 to 2.
             wave.Add(EnemyType.A_Green, EnemySpawnType.Ground, 4, 1f, 2f);
             wave.Add(EnemyType.C_Blue, EnemySpawnType.Ground, 4, 1f, 2f);
             level.Waves.Add(wave);
@@ -336,8 +334,7 @@ namespace Avatarmageddon
 
             // wave 3
             wave = new Level.Wave(60);
-            // A single long wave: 12 enemies spaced 4 to 8 apart, so spawning runs far longer than
-            // in the other waves.
+            // A single wave of 12 enemies at 4 to 8, far faster than in the other waves.
             wave.Add(EnemyType.A_Green, EnemySpawnType.Ground, 12, 4f, 8f);
             level.Waves.Add(wave);
 
@@ -400,8 +397,8 @@ namespace Avatarmageddon
 
             // wave 11
             wave = new Level.Wave(420);
-            // Even longer spawn gaps for this type in the closing wave, 3 to 6, twice its usual 2
-            // to 4 on this level.
+            // Even faster for this type in the closing wave, 3 to 6, twice its usual 2 to 4 on this
+            // level.
             wave.Add(EnemyType.D_Aqua, EnemySpawnType.Sky, 2, 3f, 6f);
             wave.Add(EnemyType.MinorBoss, EnemySpawnType.Sky, 2, 1f, 2f);
             wave.Add(EnemyType.MajorBoss, EnemySpawnType.Sky, 1, 2f, 4f);

@@ -19,9 +19,6 @@ namespace Avatarmageddon
         // time (in seconds) the title card fades in for
         private const float FADE_IN_TIME = 0.25f;
 
-        /// <summary>
-        /// Not read anywhere in this screen; the input gate uses its own literal 0.75.
-        /// </summary>
         private const float MIN_VIEW_TIME = 0.5f; 
 
         // cue for "menu accept" sound effect
@@ -194,10 +191,10 @@ namespace Avatarmageddon
             {
                 // The won layout puts the level line higher, at 0.42 of the height, leaving room
                 // for the score at 0.7.
-                float fAmount = (gameResult == GameResult.LevelWon) ? 0.42f : 0.5f;
+                float heightFraction = (gameResult == GameResult.LevelWon) ? 0.42f : 0.5f;
                 Vector2 textSize = fontMessageText.MeasureString(levelMessage);
                 Vector2 textPosition = new Vector2(safeArea.X + (safeArea.Width - textSize.X) / 2,
-                                                   safeArea.Y + (safeArea.Height - textSize.Y) * fAmount);
+                                                   safeArea.Y + (safeArea.Height - textSize.Y) * heightFraction);
 
                 spriteBatch.DrawString(fontMessageText, levelMessage, textPosition.ToIntVector(), fontColor);
             }

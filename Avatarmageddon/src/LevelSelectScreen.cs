@@ -160,7 +160,7 @@ namespace Avatarmageddon
         /// <summary>
         /// StartLevel
         /// </summary>
-        void StartLevel(int levelNum)
+        void StartLevel(int areaIndex)
         {
             // ExitScreen is called first so this screen is already leaving when the gameplay
             // screen is added.
@@ -174,7 +174,7 @@ namespace Avatarmageddon
             MyGameCore.GameManager.PlayMode = savedPlayMode;
             // Levels are numbered from 1 in the game manager, while selection indexes start at 0,
             // so area 0 becomes level 1.
-            MyGameCore.GameManager.CurrentLevelNumber = levelNum + 1;
+            MyGameCore.GameManager.CurrentLevelNumber = areaIndex + 1;
             GameCore.ScreenManager.AddScreen(new GameplayScreen());
         }
 
@@ -214,8 +214,8 @@ namespace Avatarmageddon
             pos = new Vector2(84, 262);
             sb.Draw(texBezels, pos.ToIntVector(), Color.White);
             
-            string s = "Select Artifact Location";
-            Vector2 sizeVec = fontLarge.MeasureString(s);
+            string heading = "Select Artifact Location";
+            Vector2 sizeVec = fontLarge.MeasureString(heading);
  
             // Centred across the screen and placed at 29% of the free height, above the
             // thumbnails; the area name below uses 77%.
@@ -223,7 +223,7 @@ namespace Avatarmageddon
                 viewport.X + (viewport.Width - sizeVec.X) * 0.5f,
                 viewport.Y + (viewport.Height - sizeVec.Y) * 0.29f);
 
-            sb.DrawString(fontLarge, s, pos.ToIntVector(), MyGameCore.GameManager.ColorBlue);
+            sb.DrawString(fontLarge, heading, pos.ToIntVector(), MyGameCore.GameManager.ColorBlue);
 
             sizeVec = fontSmall.MeasureString(areaNames[currentSelection]);
             pos = new Vector2(

@@ -169,8 +169,6 @@ namespace Avatarmageddon
             int numPlayers = GameCore.WorldManager.LocalPlayerCount;
             for (int i = 0; i < numPlayers; ++i)
             {
-                // The "as" cast gives null for a player that is not a LocalPlayer, and the next
-                // line would then throw.
                 LocalPlayer player = GameCore.WorldManager.GetLocalPlayer(i) as LocalPlayer;
                 player.InvertYAxis = invertYEntry.Setting;
                 player.LookSensitivity = new Vector2(lookXEntry.Setting, lookYEntry.Setting);

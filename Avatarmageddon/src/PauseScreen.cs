@@ -193,15 +193,15 @@ namespace Avatarmageddon
                 new Rectangle( 0, 0, viewport.Width, viewport.Height ), Color.White );
 
             // draw logo
-            Vector2 vMid = new Vector2( ( viewport.Width - texTitle.Width ) * 0.5f,
+            Vector2 titlePosition = new Vector2( ( viewport.Width - texTitle.Width ) * 0.5f,
                     ( viewport.Height - texTitle.Height ) * 0.10f );
             // Positions are snapped to whole pixels to keep the textures sharp.
-            spriteBatch.Draw( texTitle, vMid.ToIntVector(), Color.White );
+            spriteBatch.Draw( texTitle, titlePosition.ToIntVector(), Color.White );
 
             // draw heading
-            Vector2 titlePosition = new Vector2( ( viewport.Width - texHeading.Width ) * 0.5f,
+            Vector2 headingPosition = new Vector2( ( viewport.Width - texHeading.Width ) * 0.5f,
                 viewport.Height * 0.25f );
-            spriteBatch.Draw( texHeading, titlePosition.ToIntVector(), MyGameCore.GameManager.ColorBlue );
+            spriteBatch.Draw( texHeading, headingPosition.ToIntVector(), MyGameCore.GameManager.ColorBlue );
 
             // The base draw comes last so the menu entries appear over the background and
             // headings.

@@ -52,7 +52,7 @@ namespace Avatarmageddon
       }
 
       /// <summary>
-      /// Handle input received after the gameplay screen has handled input
+      /// Select turns to the next page and leaves after the last one; cancel leaves at once.
       /// </summary>
       public override void HandleInput()
       {
